@@ -376,7 +376,7 @@ public class LeaderboardManager : MonoBehaviour
         { }
         else
         {
-            _waitingList.Add(section);
+            _waitingList.Add(action + section);
 
             yield return www;
 

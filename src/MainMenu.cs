@@ -45,7 +45,7 @@ public class MainMenu : MonoBehaviour
     float TimerLight = 1f;
 
     bool FromPlayMenu;
-    static bool fromPlay = false;
+    public static bool fromPlay = false;
 
     CustomizeBtns _customizeBtns;
 

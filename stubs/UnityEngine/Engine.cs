@@ -51,6 +51,14 @@ namespace UnityEngine
         /// <summary>Clears every object, timer and saved setting holder, for a fresh start.</summary>
         public static void Reset()
         {
+            foreach (Component c in components)
+            {
+                c.destroyed = true;
+            }
+            foreach (GameObject go in objects)
+            {
+                go.destroyed = true;
+            }
             objects = new List<GameObject>();
             components = new List<Component>();
             coroutines = new List<Coroutine>();

@@ -112,6 +112,22 @@ namespace UnityEngine
             return null;
         }
 
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object
+        {
+            List<T> list = new List<T>();
+            foreach (GameObject go in Engine.Objects())
+            {
+                foreach (Component c in go.components)
+                {
+                    if (c is T)
+                    {
+                        list.Add(c as T);
+                    }
+                }
+            }
+            return list.ToArray();
+        }
+
         public static T Instantiate<T>(T original) where T : Object
         {
             return Instantiate(original, null, false, Vector3.zero, Quaternion.identity);

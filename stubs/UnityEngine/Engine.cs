@@ -214,9 +214,9 @@ namespace UnityEngine
             }
         }
 
-        private static void Wake(Component c)
+        internal static void Wake(Component c)
         {
-            if (c.awoken || c.destroyed || !c.gameObject.activeInHierarchy)
+            if (building || c.awoken || c.destroyed || !c.gameObject.activeInHierarchy)
             {
                 return;
             }

@@ -106,10 +106,7 @@ namespace UnityEngine
             c.gameObject = this;
             components.Add(c);
             Engine.Register(c);
-            if (activeInHierarchy)
-            {
-                Engine.Activated(this);
-            }
+            Engine.Wake(c);
             return c;
         }
 

@@ -389,6 +389,14 @@ public class MainMenu : MonoBehaviour
         MyTimerSlerp = 0f;
     }
 
+    /// <summary>
+    /// Each level button calls this with its number; levels are scenes named by their number.
+    /// </summary>
+    public void LoadLevel(int n)
+    {
+        SceneManager.LoadScene(n.ToString());
+    }
+
     public void Refresh(int LangNumber)
     {
 
@@ -400,7 +408,7 @@ public class MainMenu : MonoBehaviour
 
                 LevelsButton.transform.GetComponentInChildren<Text>().text = "Play";
                 CustomizeButton.transform.GetComponentInChildren<Text>().text = "Upgrade";
-                CustomizeOnCam.transform.GetComponentInChildren<Text>().text = "Upgrade";
+                CustomizeOnCam.transform.GetComponentInChildren<Text>(true).text = "Upgrade";
                 OptionsButton.transform.GetComponentInChildren<Text>().text = "Options";
                 About.transform.GetComponentInChildren<Text>().text = "About";
                 BackToMenuBtn.transform.GetComponentInChildren<Text>().text = "Back";
@@ -425,7 +433,7 @@ public class MainMenu : MonoBehaviour
 
                 LevelsButton.transform.GetComponentInChildren<Text>().text = "Играть";
                 CustomizeButton.transform.GetComponentInChildren<Text>().text = "Улучшения";
-                CustomizeOnCam.transform.GetComponentInChildren<Text>().text = "Улучшения";
+                CustomizeOnCam.transform.GetComponentInChildren<Text>(true).text = "Улучшения";
                 OptionsButton.transform.GetComponentInChildren<Text>().text = "Опции";
                 About.transform.GetComponentInChildren<Text>().text = "Разработчики";
                 BackToMenuBtn.transform.GetComponentInChildren<Text>().text = "Назад";
@@ -449,7 +457,7 @@ public class MainMenu : MonoBehaviour
 
                 LevelsButton.transform.GetComponentInChildren<Text>().text = "Spielen";
                 CustomizeButton.transform.GetComponentInChildren<Text>().text = "Anpassen";
-                CustomizeOnCam.transform.GetComponentInChildren<Text>().text = "Anpassen";
+                CustomizeOnCam.transform.GetComponentInChildren<Text>(true).text = "Anpassen";
                 OptionsButton.transform.GetComponentInChildren<Text>().text = "Optionen";
                 About.transform.GetComponentInChildren<Text>().text = "Entwickler";
                 BackToMenuBtn.transform.GetComponentInChildren<Text>().text = "Zurück";
@@ -474,7 +482,7 @@ public class MainMenu : MonoBehaviour
 
                 LevelsButton.transform.GetComponentInChildren<Text>().text = "Niveles";
                 CustomizeButton.transform.GetComponentInChildren<Text>().text = "Mejoras";
-                CustomizeOnCam.transform.GetComponentInChildren<Text>().text = "Mejoras";
+                CustomizeOnCam.transform.GetComponentInChildren<Text>(true).text = "Mejoras";
                 OptionsButton.transform.GetComponentInChildren<Text>().text = "Opciones";
                 About.transform.GetComponentInChildren<Text>().text = "Desarrolladores";
                 BackToMenuBtn.transform.GetComponentInChildren<Text>().text = "Espalda";
@@ -501,7 +509,7 @@ public class MainMenu : MonoBehaviour
 
                 LevelsButton.transform.GetComponentInChildren<Text>().text = "Рівні";
                 CustomizeButton.transform.GetComponentInChildren<Text>().text = "Вдосконалення";
-                CustomizeOnCam.transform.GetComponentInChildren<Text>().text = "Вдосконалення";
+                CustomizeOnCam.transform.GetComponentInChildren<Text>(true).text = "Вдосконалення";
                 OptionsButton.transform.GetComponentInChildren<Text>().text = "Опції";
                 About.transform.GetComponentInChildren<Text>().text = "Розробники";
                 BackToMenuBtn.transform.GetComponentInChildren<Text>().text = "Назад";

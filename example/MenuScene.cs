@@ -43,7 +43,10 @@ namespace Host
             for (int i = 0; i < spots.Length; i++)
             {
                 stay[i] = Host.Build.Obj("Point" + i, points, spots[i]).transform;
-                stay[i].rotation = Quaternion.Euler(0f, i * 20f, 0f);
+                if (i == 2 || i == 3 || i == 5)
+                {
+                    stay[i].rotation = Quaternion.Euler(10f, 0f, 0f);
+                }
             }
 
             GameObject menuObj = Host.Build.Obj("MainMenu");

@@ -10,7 +10,7 @@ namespace Host
     public static class MenuScene
     {
         /// <summary>Level a colour needs (NeedLvls): colours 0 to 7 are free, 8 to 15 open one by one.</summary>
-        public static readonly int[] ColourLevels = { 0, 0, 0, 0, 0, 0, 0, 0, 2, 4, 6, 9, 12, 16, 20, 25 };
+        private static readonly int[] ColourLevels = { 0, 0, 0, 0, 0, 0, 0, 0, 2, 4, 6, 9, 12, 16, 20, 25 };
 
         public static void BuildIntro()
         {

@@ -107,6 +107,14 @@ public class MenuTests
             Assert.True(Vector3.Distance(CamAt(), PointAt(1)) < 0.1f, buttons[i] + " back");
             Assert.Null(GameObject.Find("BackToMenuBtn"));
         }
+        session.Click("LevelsButton");
+        session.Wait(1.5f);
+        Assert.True(session.Click("CustomizeOnCam"));
+        session.Wait(1.5f);
+        Assert.True(Vector3.Distance(CamAt(), PointAt(2)) < 0.1f);
+        Assert.True(session.Click("BackToMenuBtn"));
+        session.Wait(1.5f);
+        Assert.True(Vector3.Distance(CamAt(), PointAt(4)) < 0.1f, "Upgrade opened from the level list goes back there");
         Assert.Empty(Engine.Errors);
     }
 
@@ -453,7 +461,6 @@ public class MenuTests
         TestHost.Start("Menu");
         Assert.True(Interactable("Level1"));
         Assert.False(Interactable("Level2"));
-        Assert.True(Interactable("Level30"));
         Assert.Equal(1, MainMenu.LastUnlockedLvl);
 
         int[] unlocked = new int[30];

@@ -1,6 +1,7 @@
 // The game's start: the host that the engine would be. It applies the settings, opens the intro
 // scene and runs the commands read from standard input, one a line.
-//   settings: --data DIR (save folder; or DINO_DATA), --screen WxH (or DINO_SCREEN), --dpi N (or DINO_DPI)
+//   settings: --data DIR (save folder; or DINO_DATA), --screen WxH (or DINO_SCREEN), --dpi N (or DINO_DPI),
+//   --network off (no network: web requests fail at once; or DINO_NETWORK)
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -14,6 +15,7 @@ namespace Host
             string data = Environment.GetEnvironmentVariable("DINO_DATA");
             string screen = Environment.GetEnvironmentVariable("DINO_SCREEN");
             string dpi = Environment.GetEnvironmentVariable("DINO_DPI");
+            string network = Environment.GetEnvironmentVariable("DINO_NETWORK");
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
                 switch (args[i])
@@ -26,6 +28,9 @@ namespace Host
                         break;
                     case "--dpi":
                         dpi = args[i + 1];
+                        break;
+                    case "--network":
+                        network = args[i + 1];
                         break;
                 }
             }
@@ -42,6 +47,10 @@ namespace Host
             if (!string.IsNullOrEmpty(dpi))
             {
                 Screen.dpi = float.Parse(dpi, CultureInfo.InvariantCulture);
+            }
+            if (network == "off")
+            {
+                Application.internetReachability = NetworkReachability.NotReachable;
             }
             Session session = new Session();
             session.Start();

@@ -76,6 +76,18 @@ namespace Host
             Input.SetKey(key, false);
         }
 
+        /// <summary>Types the text into the input field on the object of that name (the name panel).</summary>
+        public bool Type(string name, string text)
+        {
+            GameObject go = GameObject.Find(name);
+            InputField field = go == null ? null : go.GetComponent<InputField>();
+            if (field != null)
+            {
+                field.text = text;
+            }
+            return field != null;
+        }
+
         /// <summary>Puts the on-screen joystick's stick at (x, y); (0, 0) lets it go.</summary>
         public bool Stick(float x, float y)
         {
@@ -161,6 +173,10 @@ namespace Host
                 case "key":
                     Key(parts[1], Number(parts[2]));
                     result = "held key " + parts[1] + " for " + parts[2] + " s";
+                    break;
+                case "type":
+                    string text = parts.Length > 2 ? string.Join(" ", parts, 2, parts.Length - 2) : string.Empty;
+                    result = Type(parts[1], text) ? "typed \"" + text + "\" into " + parts[1] : "no input field " + parts[1];
                     break;
                 case "stick":
                     result = Stick(Number(parts[1]), Number(parts[2])) ? "stick at " + parts[1] + " " + parts[2] : "no joystick here";

@@ -504,7 +504,7 @@ namespace UnityEngine
                         ready = phase == Coroutine.Wait.Frame && co.frame < FrameCount && Time.time >= co.time - 0.0001f;
                         break;
                     case Coroutine.Wait.Web:
-                        ready = phase == Coroutine.Wait.Frame && co.web.WaitDone();
+                        ready = phase == Coroutine.Wait.Frame && co.frame < FrameCount && co.web.WaitDone();
                         break;
                     case Coroutine.Wait.Other:
                         ready = phase == Coroutine.Wait.Frame && co.until.done;

@@ -134,6 +134,7 @@ namespace UnityEngine
             }
             Broadcast("FixedUpdate");
             Physics.Simulate(Time.deltaTime);
+            SimulateParticles();
             Resume(Coroutine.Wait.FixedUpdate);
             Broadcast("Update");
             Resume(Coroutine.Wait.Frame);
@@ -210,6 +211,18 @@ namespace UnityEngine
                 if (mb.started && !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy)
                 {
                     Call(mb, message);
+                }
+            }
+        }
+
+        private static void SimulateParticles()
+        {
+            foreach (Component c in components.ToArray())
+            {
+                ParticleSystem ps = c as ParticleSystem;
+                if (ps != null && !ps.destroyed && ps.gameObject.activeInHierarchy)
+                {
+                    ps.Simulate(Time.deltaTime);
                 }
             }
         }

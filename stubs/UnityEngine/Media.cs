@@ -212,6 +212,8 @@ namespace UnityEngine
     {
         private bool playing;
         private float startSizeMultiplier = 1f;
+        private float rateOverTime;
+        private float due;
         public float time;
         public bool playOnAwake = true;
 
@@ -237,6 +239,42 @@ namespace UnityEngine
         public MainModule main
         {
             get { return new MainModule(this); }
+        }
+
+        /// <summary>The emission rate; none unless the scene gives one.</summary>
+        public struct EmissionModule
+        {
+            private readonly ParticleSystem system;
+
+            internal EmissionModule(ParticleSystem system)
+            {
+                this.system = system;
+            }
+
+            public float rateOverTime
+            {
+                get { return system.rateOverTime; }
+                set { system.rateOverTime = value; }
+            }
+        }
+
+        public EmissionModule emission
+        {
+            get { return new EmissionModule(this); }
+        }
+
+        /// <summary>A playing system emits at its rate each frame, as a looping one does.</summary>
+        internal void Simulate(float dt)
+        {
+            if (!playing)
+            {
+                return;
+            }
+            due += rateOverTime * dt;
+            for (; due >= 1f; due -= 1f)
+            {
+                Emit(1);
+            }
         }
 
         public bool isPlaying

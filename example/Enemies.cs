@@ -1,0 +1,4 @@
+namespace Host
+{
+    public static class Enemies { public static void Place(int level) { } }
+}

@@ -82,6 +82,7 @@ public class MapGenerator1 : MonoBehaviour
 			MoveX = Move_X;
 			MoveY = Move_Y;
             Move_X += 100;
+            Destroyed = true;
             SpawnX = Move_X + 100; 
 			SpawnY = Move_Y;
 
@@ -98,6 +99,7 @@ public class MapGenerator1 : MonoBehaviour
 			MoveX = Move_X;
 			MoveY = Move_Y;
             Move_X -= 100;
+            Destroyed = true;
             SpawnX = Move_X - 100; 
 			SpawnY = Move_Y;
 			
@@ -115,6 +117,7 @@ public class MapGenerator1 : MonoBehaviour
 	        MoveY = Move_Y;
 			MoveX = Move_X;
             Move_Y += 100;
+            Destroyed = true;
 	        SpawnX = Move_X; 
 			SpawnY = Move_Y + 100;
 			
@@ -129,6 +132,7 @@ public class MapGenerator1 : MonoBehaviour
 	        MoveY = Move_Y;
 			MoveX = Move_X;
             Move_Y -= 100;
+            Destroyed = true;
             SpawnX = Move_X; 
 			SpawnY = Move_Y - 100;
 			
@@ -140,9 +144,9 @@ public class MapGenerator1 : MonoBehaviour
         }
 		
 		
-		// Within this class Destroyed becomes true only when a spawned tile vanishes during its
-		// reveal. Clearing contin keeps this block from starting another SpawnCor until a reveal
-		// coroutine sets contin back.
+		// Destroyed becomes true when a tile border is crossed above, or when a spawned tile vanishes
+		// during its reveal. Clearing contin keeps this block from starting another SpawnCor until a
+		// reveal coroutine sets contin back.
 		if(Destroyed && contin)
 		{
 			contin = false;

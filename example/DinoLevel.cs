@@ -175,7 +175,7 @@ namespace Host
         /// <summary>
         /// A 100-unit ground tile whose top lies just under the dino; filled tiles spawn a prop and a
         /// plant. A hidden tile keeps them off between its first and last child until MapGenerator1
-        /// reveals them.
+        /// reveals them in turn; BotSpawn comes last of them as it leaves its place to the prop.
         /// </summary>
         private static GameObject Tile(string name, bool filled, bool hidden = false)
         {
@@ -201,10 +201,10 @@ namespace Host
                     hatList[i] = Host.Build.Prefab(Host.Build.Obj("Hat" + i));
                 }
                 Host.Build.Set(hats, "Hats", hatList);
-                BotSpawn spawner = Host.Build.Obj("BotSpawn", tile.transform, new Vector3(30f, 1f, 30f)).AddComponent<BotSpawn>();
-                Host.Build.Set(spawner, "Bots", new Object[] { crate, citizen, null });
                 PlantSpawn plants = Host.Build.Obj("PlantSpawn", tile.transform, new Vector3(-30f, 0f, 30f)).AddComponent<PlantSpawn>();
                 plants.Plants = new Object[] { Host.Build.Prefab(Host.Build.Obj("Bush")), null };
+                BotSpawn spawner = Host.Build.Obj("BotSpawn", tile.transform, new Vector3(30f, 1f, 30f)).AddComponent<BotSpawn>();
+                Host.Build.Set(spawner, "Bots", new Object[] { crate, citizen, null });
             }
             if (hidden)
             {
@@ -246,8 +246,9 @@ namespace Host
         }
 
         /// <summary>
-        /// Around the spawn: a house ahead within bite reach, props to the right, the star target
-        /// to the left, hazards behind, and the effects of J24 further off.
+        /// Around the spawn: a house ahead within bite reach, the star target to the left, props to
+        /// the right, then eastward a mine, a rocket and danger zone "2"; the hold area south-west,
+        /// the camera trigger "1" south-east, and the effects of J24 further off.
         /// </summary>
         private static void BuildTown(Vector3 spawn, DinoController dino)
         {
@@ -260,7 +261,13 @@ namespace Host
             Prop(Host.Build.Obj("Fence", town, new Vector3(7f, 1f, 5f)), "EasyDestroyRot", new Vector3(2f, 2f, 2f));
             Prop(Host.Build.Obj("Post", town, new Vector3(7f, 2f, -5f)), "Post", new Vector3(1f, 4f, 1f));
 
-            GameObject zone = Host.Build.Obj("2", town, new Vector3(0f, 0f, -30f));
+            GameObject mine = Host.Build.Obj("Mine", town, new Vector3(20f, 0f, 0f));
+            mine.tag = "Boom";
+            Host.Build.Box(mine, new Vector3(4f, 4f, 4f), true);
+            GameObject rocket = Host.Build.Obj("Rocket", town, new Vector3(32f, 0f, 0f));
+            rocket.tag = "Hit";
+            Host.Build.Box(rocket, new Vector3(4f, 4f, 4f), true);
+            GameObject zone = Host.Build.Obj("2", town, new Vector3(50f, 0f, 0f));
             zone.tag = "DangerArea";
             Host.Build.Box(zone, new Vector3(10f, 4f, 10f), true);
             GameObject hold = Host.Build.Obj("AreaHold", town, new Vector3(-30f, 0f, -30f));
@@ -268,12 +275,6 @@ namespace Host
             Host.Build.Box(hold, new Vector3(10f, 4f, 10f), true);
             hold.AddComponent<MeshRenderer>().material = Host.Build.Mat("AreaBorder");
             Host.Build.Obj("Fill", hold.transform).AddComponent<MeshRenderer>().material = Host.Build.Mat("AreaFill");
-            GameObject mine = Host.Build.Obj("Mine", town, new Vector3(30f, 0f, 0f));
-            mine.tag = "Boom";
-            Host.Build.Box(mine, new Vector3(4f, 4f, 4f), true);
-            GameObject rocket = Host.Build.Obj("Rocket", town, new Vector3(30f, 0f, 15f));
-            rocket.tag = "Hit";
-            Host.Build.Box(rocket, new Vector3(4f, 4f, 4f), true);
             GameObject cut = Host.Build.Obj("1", Host.Build.Obj("CamTriggers", town).transform, new Vector3(30f, 0f, -30f));
             cut.tag = "CamTrigger";
             Host.Build.Box(cut, new Vector3(6f, 4f, 6f), true);
@@ -289,6 +290,7 @@ namespace Host
             arrow.speedRot = 5f;
             arrow.rot = true;
             Host.Build.Obj("Birds", town, new Vector3(0f, 30f, 0f)).AddComponent<Birds>();
+            Host.Build.Obj("Smoke", town, new Vector3(-20f, 5f, -20f)).AddComponent<DestroyTime>().Dtime = 3f;
         }
 
         /// <summary>The helicopter that brings reinforcements, its dust and its landing points; the enemies work fills its bots.</summary>

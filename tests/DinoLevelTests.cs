@@ -124,6 +124,7 @@ public class DinoLevelTests
         Assert.InRange(before - house.health, AllValues.Attack1Value, AllValues.Attack1Value * 1.1f + 0.001f);
         Assert.True(slider.gameObject.activeSelf);
         Assert.Equal(house.health, slider.value);
+        Assert.NotNull(house.transform.Find("Crack(Clone)"));
 
         for (int i = 0; i < 10 && house.GetComponent<Collider>() != null; i++)
         {

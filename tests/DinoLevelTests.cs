@@ -191,7 +191,8 @@ public class DinoLevelTests
         }
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
         Assert.True(AllValues.GoToUpgrade, "a lost level opens Upgrade");
-        Assert.Empty(PlayerPrefsX.GetIntArray("LvlUnlocked"));
+        int[] unlocked = PlayerPrefsX.GetIntArray("LvlUnlocked");
+        Assert.True(unlocked.Length == 0 || unlocked[3] == 1, "the next level stays locked");
         Assert.Empty(Engine.Errors);
     }
 

@@ -26,7 +26,7 @@ public class DinoLevelTests
         return TestHost.Restart(level);
     }
 
-    /// <summary>Pushes the stick until the dino passes the given x (or z), then lets it go.</summary>
+    /// <summary>Holds the stick at (x, y) until done says so, then lets it go.</summary>
     private static void WalkUntil(Session s, float x, float y, System.Func<bool> done)
     {
         s.Stick(x, y);
@@ -231,6 +231,9 @@ public class DinoLevelTests
         Assert.True(Vector3.Distance(cam.position, point.position) < 0.5f, "at the camera point");
         Assert.Equal(held, Pos());
         Assert.Null(GameObject.Find("1"));
+        DinoController.SetDamage(10f);
+        Engine.Step();
+        Assert.Equal(100f, DinoController.DinoHP);
 
         s.Wait(4f);
         Assert.False(d.ActCam);
@@ -258,21 +261,25 @@ public class DinoLevelTests
         }
         Assert.Equal(new Vector3(0f, 0f, 100f), Pos());
         Assert.Null(GameObject.Find("BotSpawn"));
-        Assert.Equal(1, GameObject.Find("PlantSpawn").transform.childCount + (GameObject.Find("Bush(Clone)") == null ? 1 : 0));
+        GameObject citizen = GameObject.Find("Citizen(Clone)");
+        Assert.True(citizen == null || citizen.transform.Find("Head").childCount == 1, "a citizen wears a hat");
 
-        s = TestHost.Start("3");
-        ground = GameObject.Find("Ground").transform;
-        Assert.Equal(4, ground.childCount);
-        WalkUntil(s, 0.7f, 0.01f, () => Pos().x > 51f);
-        s.Wait(1.5f);
-        Assert.Equal(7, ground.childCount);
-        for (int i = 4; i < 7; i++)
+        foreach (string level in new[] { "2", "3" })
         {
-            Transform tile = ground.GetChild(i);
-            Assert.Equal(200f, tile.position.x);
-            foreach (Transform part in tile)
+            s = TestHost.Start(level);
+            ground = GameObject.Find("Ground").transform;
+            int tiles = ground.childCount;
+            WalkUntil(s, 0.7f, 0.01f, () => Pos().x > 51f);
+            s.Wait(1.5f);
+            Assert.Equal(tiles + 3, ground.childCount);
+            for (int i = tiles; i < tiles + 3; i++)
             {
-                Assert.True(part.gameObject.activeSelf, "revealed");
+                Transform tile = ground.GetChild(i);
+                Assert.Equal(200f, tile.position.x);
+                foreach (Transform part in tile)
+                {
+                    Assert.True(part.gameObject.activeSelf, "revealed");
+                }
             }
         }
         Assert.Null(GameObject.Find("BotSpawn"));

@@ -162,8 +162,10 @@ public class DinoLevelTests
         Application.internetReachability = NetworkReachability.NotReachable;
         Text score = TestHost.Find<Text>("ScoreText");
         Image blood = TestHost.Find<Image>("OverlayBL");
-        WalkUntil(s, 0.7f, 0.01f, () => DinoController.DinoHP < 100f);
-        Assert.Equal(100f - 7 * DinoController.Ratio, DinoController.DinoHP);
+        WalkUntil(s, 0.7f, 0.01f, () => Pos().x > 12f);
+        float hp = DinoController.DinoHP;
+        WalkUntil(s, 0.7f, 0.01f, () => DinoController.DinoHP < hp);
+        Assert.Equal(hp - 7 * DinoController.Ratio, DinoController.DinoHP);
         s.Wait(0.5f);
         Assert.Equal(AllValues.CurrentScore.ToString(), score.text);
         Assert.NotEqual("0", score.text);
@@ -171,8 +173,8 @@ public class DinoLevelTests
         Engine.Step();
         Assert.True(blood.color.a > 0.5f, "blood overlay");
         Assert.Null(GameObject.Find("Rocket"));
-        WalkUntil(s, 0.7f, 0.01f, () => DinoController.DinoHP < 86f);
-        float hp = DinoController.DinoHP;
+        WalkUntil(s, 0.7f, 0.01f, () => Pos().x > 43f);
+        hp = DinoController.DinoHP;
         Engine.Step();
         Assert.Equal(0.2f * DinoController.Ratio, hp - DinoController.DinoHP, 3);
 
@@ -231,9 +233,10 @@ public class DinoLevelTests
         Assert.True(Vector3.Distance(cam.position, point.position) < 0.5f, "at the camera point");
         Assert.Equal(held, Pos());
         Assert.Null(GameObject.Find("1"));
+        float hp = DinoController.DinoHP;
         DinoController.SetDamage(10f);
         Engine.Step();
-        Assert.Equal(100f, DinoController.DinoHP);
+        Assert.Equal(hp, DinoController.DinoHP);
 
         s.Wait(4f);
         Assert.False(d.ActCam);
@@ -375,8 +378,9 @@ public class DinoLevelTests
         Session s = TestHost.Start("3");
         s.Wait(0.2f);
         Assert.Equal(2, DinoController.Ratio);
+        float hp = DinoController.DinoHP;
         DinoController.SetDamage(10f);
-        Assert.InRange(DinoController.DinoHP, 80f, 86f);
+        Assert.InRange(hp - DinoController.DinoHP, 14f, 20f);
         DinoController.DinoHP = 50f;
         DinoController.RegenHP(5f);
         Assert.Equal(60f, DinoController.DinoHP);
@@ -393,7 +397,7 @@ public class DinoLevelTests
             zone.name = zones[i];
             zone.isTrigger = true;
             s.Wait(0.04f);
-            float hp = DinoController.DinoHP;
+            hp = DinoController.DinoHP;
             Engine.Step();
             Assert.Equal(drains[i] * 2, hp - DinoController.DinoHP, 4);
             Object.Destroy(zone.gameObject);

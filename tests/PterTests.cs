@@ -170,8 +170,8 @@ public class PterTests
         Assert.Equal(16, deadFX.particleCount);
         s.Wait(0.5f);
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
-        Assert.True(AllValues.GoToUpgrade);
-        Assert.Empty(PlayerPrefsX.GetIntArray("LvlUnlocked"));
+        Assert.True((bool)Build.Get(UnityEngine.Object.FindObjectOfType<MainMenu>(), "CustomizeMenu"));
+        Assert.NotEqual(0, PlayerPrefsX.GetIntArray("LvlUnlocked")[4]);
         Assert.Empty(Engine.Errors);
     }
 }

@@ -28,8 +28,8 @@ namespace Host
             }
             if (level == 1)
             {
-                Spawn("BotTutor", spawn + new Vector3(-30f, 0f, 0f), spawn);
-                Spawn("BotTutorLook", spawn + new Vector3(-30f, 0f, -30f), spawn);
+                Spawn("BotTutor", spawn + new Vector3(-40f, 0f, 20f), spawn);
+                Spawn("BotTutorLook", spawn + new Vector3(-50f, 0f, 50f), spawn);
             }
             if (level == 15)
             {

@@ -1,0 +1,228 @@
+// Enemies, tutorial bots, bosses and reinforcements in a dinosaur level (J18 to J21).
+using System;
+using Host;
+using UnityEngine;
+using Xunit;
+
+public class EnemyTests
+{
+    private static Transform Dino
+    {
+        get { return GameObject.FindWithTag("Player").transform; }
+    }
+
+    /// <summary>Opens level 2 (ratio 1, the dino at the origin) and lets it start.</summary>
+    private static Session Level()
+    {
+        Session session = TestHost.Start("2");
+        session.Wait(0.2f);
+        return session;
+    }
+
+    /// <summary>Runs frames until the condition holds or the time is up; true if it held.</summary>
+    private static bool Until(Func<bool> condition, float seconds)
+    {
+        for (float t = 0f; t < seconds; t += Engine.FixedStep)
+        {
+            if (condition())
+            {
+                return true;
+            }
+            Engine.Step();
+        }
+        return condition();
+    }
+
+    /// <summary>Holds J (bite) until the score rises; the heal shows in the frame the enemy dies.</summary>
+    private static void BiteToDeath(int minScore, int maxScore)
+    {
+        int score = AllValues.CurrentScore;
+        float hpBefore = DinoController.DinoHP;
+        Input.SetKey(KeyCode.J, true);
+        Assert.True(Until(() =>
+        {
+            if (AllValues.CurrentScore == score)
+            {
+                hpBefore = DinoController.DinoHP;
+                return false;
+            }
+            return true;
+        }, 10f), "the enemy did not die to bites");
+        Input.SetKey(KeyCode.J, false);
+        Assert.InRange(AllValues.CurrentScore - score, minScore, maxScore);
+        if (hpBefore < AllValues.Health)
+        {
+            Assert.True(DinoController.DinoHP > hpBefore, "no heal on the kill");
+        }
+    }
+
+    [Theory]
+    [InlineData("BMP", 12f, 6f, 5, 5)]
+    [InlineData("BotLookAt", 20f, 6f, 5, 5)]
+    [InlineData("BotMachineGun", 20f, 6f, 5, 5)]
+    [InlineData("BotShield", 8f, 8f, 5, 5)]
+    [InlineData("ChickenRobot", 15f, 15f, 5, 5)]
+    [InlineData("HoverTank", 20f, 6f, 5, 5)]
+    [InlineData("HoverTank1", 20f, 6f, 20, 34)]
+    [InlineData("LaserRobot", 10f, 6f, 5, 5)]
+    [InlineData("RobotSpider", 20f, 6f, 5, 5)]
+    [InlineData("Inhabitant", 0f, 6f, 1, 4)]
+    [InlineData("BotTutorLook", 15f, 6f, 5, 5)]
+    public void EnemyWakesFiresAndDiesToBites(string kind, float fireDistance, float biteDistance, int minScore, int maxScore)
+    {
+        Level();
+        GameObject enemy = null;
+        if (fireDistance > 0f)
+        {
+            enemy = Enemies.Spawn(kind, Dino.position + new Vector3(0f, 0f, -fireDistance));
+            Assert.True(Until(() => DinoController.DinoHP < AllValues.Health, 6f), kind + " did not hurt the dino");
+        }
+        if (biteDistance != fireDistance)
+        {
+            enemy = Enemies.Spawn(kind, Dino.position + new Vector3(0f, 0f, -biteDistance));
+        }
+        BiteToDeath(minScore, maxScore);
+        Assert.True(Until(() => !enemy, 6f), kind + " was not removed after its death");
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void GunshipTeslaAndRocketsAimAtTheDino()
+    {
+        Level();
+        Enemies.Spawn("HeliHard", Dino.position + new Vector3(0f, 5f, -15f));
+        ParticleSystem near = Enemies.Spawn("TeslaEmit", Dino.position + new Vector3(-15f, 0f, 0f)).GetComponentInChildren<ParticleSystem>(true);
+        ParticleSystem far = Enemies.Spawn("TeslaEmit", Dino.position + new Vector3(-40f, 0f, 0f)).GetComponentInChildren<ParticleSystem>(true);
+        GameObject battery = Enemies.Spawn("AimRocket", Dino.position + new Vector3(0f, 0f, 40f));
+        ParticleSystem rocket = battery.transform.Find("Rocket").GetComponent<ParticleSystem>();
+
+        Assert.True(Until(() => DinoController.DinoHP < AllValues.Health, 3f), "the gunship did not hurt the dino");
+        Assert.True(near.gameObject.activeSelf);
+        Assert.False(far.gameObject.activeSelf);
+        Vector3 toDino = (Dino.position - near.transform.position).normalized;
+        Assert.True((near.transform.forward - toDino).magnitude < 0.05f, "the discharge does not follow the dino");
+
+        Assert.True(Until(() => rocket.particleCount > 0, 2f), "no rocket fired");
+        Transform aim = battery.transform.Find("Aim0");
+        Assert.True(aim.gameObject.activeSelf);
+        Assert.InRange((aim.position - Dino.position).magnitude, 6f, 17f);
+        Assert.Equal(new Vector3(aim.position.x, 20f, aim.position.z), rocket.transform.position);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void TutorialBotsAndTheFenceTheBotOpens()
+    {
+        TestHost.Start("1").Wait(0.2f);
+        Assert.NotNull(GameObject.Find("BotTutor"));
+        Assert.NotNull(GameObject.Find("BotTutorLook"));
+        GameObject bot = Enemies.Spawn("BotTutor", Dino.position + new Vector3(0f, 0f, -6f));
+        BotTutor tutor = bot.GetComponent<BotTutor>();
+        GameObject fence = (GameObject)Build.Get(tutor, "FenceColl");
+        GameObject[] targets = (GameObject[])Build.Get(tutor, "Targets");
+        Assert.False(targets[0].activeSelf || tutor.Zone.activeSelf);
+        Assert.NotNull(bot.transform.Find("Head").GetChild(0));
+
+        BiteToDeath(1, 4);
+        Engine.Step();
+        Assert.True(fence == null, "the fence is still closed");
+        Assert.True(targets[0].activeSelf && targets[1].activeSelf && tutor.Zone.activeSelf);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void Boss1StepsThroughItsFourStatesAndPaysOnDeath()
+    {
+        Level();
+        Boss1 boss = Enemies.Spawn("Boss1", Dino.position + new Vector3(0f, 0f, -70f)).GetComponent<Boss1>();
+        GameObject shocker = boss.transform.Find("Shocker").gameObject;
+        Engine.Run(0.1f);
+        Assert.True(boss.Bullets.isPlaying && boss.Rockets.isStopped);
+        Assert.True(Until(() => boss.State == 1, 5.2f));
+        Engine.Run(0.1f);
+        Assert.True(boss.Rockets.isPlaying && boss.Bullets.isStopped);
+        Assert.True(Until(() => boss.State == 2, 5.2f));
+        Engine.Run(0.1f);
+        Assert.True(shocker.activeSelf, "no charge with the shocker");
+        Assert.True(Until(() => DinoController.DinoHP < AllValues.Health, 5f), "the charge did not burn the dino");
+        Assert.True(Until(() => boss.State == 3, 5.2f));
+        Engine.Run(0.1f);
+        Assert.False(shocker.activeSelf);
+        Assert.True(Until(() => boss.State == 0, 5.2f));
+
+        int score = AllValues.CurrentScore;
+        float hp = DinoController.DinoHP;
+        boss.hp.health = 0f;
+        Engine.Step();
+        Assert.Equal(500 * DinoController.Ratio, AllValues.CurrentScore - score);
+        Assert.True(DinoController.DinoHP > hp, "no heal on the boss's death");
+        Assert.True(Until(() => !boss, 4.5f));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void LastBossCollapsesAPlatformHitsWithSwordsAndGivesThreeStars()
+    {
+        Session session = Level();
+        BossLast boss = Enemies.Spawn("BossLast", Dino.position + new Vector3(0f, 0f, -4f)).GetComponentInChildren<BossLast>();
+        GameObject[] platforms = (GameObject[])Build.Get(boss, "Platforms");
+
+        // Over the bridge and the centre platform onto the one ahead of the boss.
+        session.Stick(0.01f, -1f);
+        Assert.True(Until(() => (int)Build.Get(boss, "collis") == 3, 4f), "the dino did not reach the platform ahead");
+        Engine.Run(0.5f);
+        session.Stick(0f, 0f);
+
+        float hp = DinoController.DinoHP;
+        Assert.True(Until(() => DinoController.DinoHP < hp, 6f), "no sword hit");
+
+        Input.SetKey(KeyCode.J, true);
+        Assert.True(Until(() => (int)Build.Get(boss, "destroyedCount") == 1, 3f), "no collapse under two thirds of the boss's health");
+        Assert.True(boss.hp.health < boss.hp.healthConst * 2f / 3f);
+        Interface hud = UnityEngine.Object.FindObjectOfType<Interface>();
+        int score = AllValues.CurrentScore;
+        Assert.True(Until(() => hud.StarsCount == 3, 4f), "the boss's death did not give three stars");
+        Input.SetKey(KeyCode.J, false);
+        Assert.Equal(1500 * DinoController.Ratio, AllValues.CurrentScore - score);
+        Assert.True(Until(() => platforms[1].transform.Find("Dust").gameObject.activeSelf, 2f));
+        Assert.True(platforms[1].GetComponent<Animation>().IsPlaying("Down"));
+        Assert.True(Until(() => !platforms[1], 8f), "the platform did not fall");
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void LastLevelHasTheArenaAndItsCamera()
+    {
+        TestHost.Start("30").Wait(0.2f);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<BossLast>());
+        Transform camera = GameObject.Find("Camera").transform;
+        Transform point = GameObject.Find("BossCamPoints").transform.GetChild(0);
+        float before = (camera.position - point.position).magnitude;
+        Engine.Run(1f);
+        Assert.True((camera.position - point.position).magnitude < before, "the camera does not glide to its nearest point");
+        Vector3 centre = (Dino.position + GameObject.Find("LookPointCentre").transform.position) / 2f;
+        Assert.True((camera.forward - (centre - camera.position).normalized).magnitude < 0.05f);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void HelicopterDropsTwoBotsNearTheDino()
+    {
+        Level();
+        DinoController dino = Dino.GetComponent<DinoController>();
+        int soldiers = dino.SoldierCount;
+        Assert.True(soldiers < dino.SoldierCountAtStart);
+        Assert.True(GameObject.Find("helicopter").activeSelf);
+        Assert.Null(GameObject.Find("BotShield(Clone)"));
+        Engine.Run(5.1f);
+        Assert.Equal(soldiers + 2, dino.SoldierCount);
+        Vector3 point = GameObject.Find("Point0").transform.position - new Vector3(0f, 50f, 0f);
+        BotShield[] dropped = Array.FindAll(UnityEngine.Object.FindObjectsOfTypeAll<BotShield>(), b => b.name == "BotShield(Clone)");
+        Assert.Equal(2, dropped.Length);
+        foreach (BotShield bot in dropped)
+        {
+            Assert.InRange((bot.transform.position - point).magnitude, 0f, 7f);
+        }
+        Assert.Empty(Engine.Errors);
+    }
+}

@@ -212,11 +212,12 @@ public class EnemyTests
         DinoController dino = Dino.GetComponent<DinoController>();
         int soldiers = dino.SoldierCount;
         Assert.True(soldiers < dino.SoldierCountAtStart);
-        Assert.True(GameObject.Find("helicopter").activeSelf);
         Assert.Null(GameObject.Find("BotShield(Clone)"));
         Engine.Run(5.1f);
         Assert.Equal(soldiers + 2, dino.SoldierCount);
         Vector3 point = GameObject.Find("Point0").transform.position - new Vector3(0f, 50f, 0f);
+        Vector3 heli = GameObject.Find("helicopter").transform.position;
+        Assert.InRange(new Vector3(heli.x - point.x, 0f, heli.z - point.z).magnitude, 0f, 6f);
         BotShield[] dropped = Array.FindAll(UnityEngine.Object.FindObjectsOfTypeAll<BotShield>(), b => b.name == "BotShield(Clone)");
         Assert.Equal(2, dropped.Length);
         foreach (BotShield bot in dropped)

@@ -9,7 +9,7 @@ namespace Host
     public static class Enemies
     {
         /// <summary>The ground enemy kinds that levels cycle through.</summary>
-        public static readonly string[] Kinds =
+        private static readonly string[] Kinds =
         {
             "BMP", "BotLookAt", "BotMachineGun", "BotShield", "ChickenRobot", "HoverTank", "HoverTank1",
             "LaserRobot", "RobotSpider", "Inhabitant", "HeliHard", "TeslaEmit", "AimRocket"
@@ -75,7 +75,7 @@ namespace Host
         }
 
         /// <summary>The prefab of that kind in this scene, built on first use.</summary>
-        public static GameObject Prefab(string kind)
+        private static GameObject Prefab(string kind)
         {
             GameObject go;
             if (prefabs.TryGetValue(kind, out go) && go)

@@ -71,6 +71,8 @@ public class EnemyTests
     public void EnemyWakesFiresAndDiesToBites(string kind, float fireDistance, float biteDistance, int minScore, int maxScore)
     {
         Level();
+        GameObject far = Enemies.Spawn(kind, Dino.position + new Vector3(70f, 0f, 0f));
+        Vector3 farPosition = far.transform.position;
         GameObject enemy = null;
         if (fireDistance > 0f)
         {
@@ -83,6 +85,11 @@ public class EnemyTests
         }
         BiteToDeath(minScore, maxScore);
         Assert.True(Until(() => !enemy, 6f), kind + " was not removed after its death");
+        Assert.Equal(farPosition, far.transform.position);
+        foreach (ParticleSystem ps in far.GetComponentsInChildren<ParticleSystem>(true))
+        {
+            Assert.True(ps.particleCount == 0, kind + " out of range fired");
+        }
         Assert.Empty(Engine.Errors);
     }
 

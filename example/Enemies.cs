@@ -148,6 +148,15 @@ namespace Host
             return ps;
         }
 
+        /// <summary>A gun that streams its fire while it plays, at the given particles a second.</summary>
+        private static ParticleSystem Stream(ParticleSystem ps, float rate, bool playOnAwake)
+        {
+            ParticleSystem.EmissionModule emission = ps.emission;
+            emission.rateOverTime = rate;
+            ps.playOnAwake = playOnAwake;
+            return ps;
+        }
+
         /// <summary>A trigger that hurts the dino as it enters (tag "Boom"); on the Ignore Raycast layer so bites and bullets pass it.</summary>
         private static GameObject Blast(string name, Transform parent, Vector3 position, Vector3 size)
         {
@@ -294,7 +303,7 @@ namespace Host
         {
             GameObject go = Build.Prefab(Build.Obj("TeslaEmit"));
             Build.Box(go, new Vector3(2f, 6f, 2f)).center = new Vector3(0f, 3f, 0f);
-            ParticleSystem discharge = Gun("Discharge", go.transform, 3f);
+            ParticleSystem discharge = Stream(Gun("Discharge", go.transform, 3f), 4f, true);
             discharge.transform.localPosition = new Vector3(0f, 5f, 0f);
             Build.Set(go.AddComponent<TeslaEmit>(), "PSys", discharge.transform);
             return go;
@@ -366,8 +375,8 @@ namespace Host
             Boss1 boss = Enemy<Boss1>(go, 20f);
             Build.Set(boss, "MyModel", Build.Obj("Model", go.transform));
             Build.Set(boss, "Shocker", Blast("Shocker", go.transform, new Vector3(0f, 1f, 2.5f), new Vector3(4f, 2f, 2f)));
-            boss.Bullets = Gun("Bullets", go.transform, 2f);
-            boss.Rockets = Gun("Rockets", go.transform, 5f);
+            boss.Bullets = Stream(Gun("Bullets", go.transform, 2f), 2f, false);
+            boss.Rockets = Stream(Gun("Rockets", go.transform, 5f), 1f, false);
             return go;
         }
 
@@ -430,8 +439,8 @@ namespace Host
             Build.Set(boss, "SwordColls", swords);
             boss.SwDust1 = Build.Particles("SwDust1", swords[0].transform);
             boss.SwDust2 = Build.Particles("SwDust2", swords[1].transform);
-            Build.Set(boss, "Rockets", Gun("Rockets", model.transform, 5f).gameObject);
-            Build.Set(boss, "Fire", Gun("Fire", model.transform, 3f).gameObject);
+            Build.Set(boss, "Rockets", Stream(Gun("Rockets", model.transform, 5f), 2f, true).gameObject);
+            Build.Set(boss, "Fire", Stream(Gun("Fire", model.transform, 3f), 5f, true).gameObject);
             Build.Set(boss, "StartBurst", Build.Particles("StartBurst", go.transform).gameObject);
             Build.Set(boss, "Platforms", platforms);
             Build.Set(boss, "Bridge", bridge);

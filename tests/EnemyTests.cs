@@ -108,6 +108,7 @@ public class EnemyTests
         Assert.False(far.gameObject.activeSelf);
         Vector3 toDino = (Dino.position - near.transform.position).normalized;
         Assert.True((near.transform.forward - toDino).magnitude < 0.05f, "the discharge does not follow the dino");
+        Assert.True(Until(() => near.particleCount > far.particleCount + 4, 2f), "the discharge streams only in range");
 
         Assert.True(Until(() => rocket.particleCount > 0, 2f), "no rocket fired");
         Transform aim = battery.transform.Find("Aim0");
@@ -145,6 +146,7 @@ public class EnemyTests
         GameObject shocker = boss.transform.Find("Shocker").gameObject;
         Engine.Run(0.1f);
         Assert.True(boss.Bullets.isPlaying && boss.Rockets.isStopped);
+        Assert.True(Until(() => boss.Bullets.particleCount > 1, 1f), "the guns do not stream");
         Assert.True(Until(() => boss.State == 1, 5.2f));
         Engine.Run(0.1f);
         Assert.True(boss.Rockets.isPlaying && boss.Bullets.isStopped);

@@ -234,6 +234,7 @@ namespace UnityEngine
                 return;
             }
             c.awoken = true;
+            PlayOnAwake(c);
             if (c is MonoBehaviour)
             {
                 Call(c, "Awake");
@@ -260,6 +261,20 @@ namespace UnityEngine
                 {
                     Call(c, "OnEnable");
                 }
+                else
+                {
+                    PlayOnAwake(c);
+                }
+            }
+        }
+
+        // A particle system set to play on awake starts each time its object becomes active.
+        private static void PlayOnAwake(Component c)
+        {
+            ParticleSystem ps = c as ParticleSystem;
+            if (ps != null && ps.playOnAwake)
+            {
+                ps.Play();
             }
         }
 
@@ -267,6 +282,10 @@ namespace UnityEngine
         {
             foreach (Component c in go.GetComponentsInChildren<Component>(true))
             {
+                if (c is ParticleSystem)
+                {
+                    ((ParticleSystem)c).Stop();
+                }
                 if (c is MonoBehaviour && c.awoken && ((Behaviour)c).enabled)
                 {
                     StopCoroutines((MonoBehaviour)c);

@@ -215,7 +215,7 @@ namespace UnityEngine
         private float rateOverTime;
         private float due;
         public float time;
-        public bool playOnAwake = true;
+        public bool playOnAwake;
 
         /// <summary>How many particles were emitted in all, by Emit and by Play (one each).</summary>
         public int particleCount;

@@ -18,20 +18,7 @@ namespace Host
         {
             Vector3 spawn = SpawnPoint(level);
 
-            GameObject values = Host.Build.Obj("Values");
-            AllValues all = values.AddComponent<AllValues>();
-            all.ObjectsMap1 = Host.Build.Mat("ObjectsMap1");
-            all.ObjectsMap2 = Host.Build.Mat("ObjectsMap2");
-            all.ObjectsMap3 = Host.Build.Mat("ObjectsMap3");
-            all.CarsMap1 = Host.Build.Mat("CarsMap1");
-            all.HighObj = Shader.Find("HighObj");
-            all.LowObj = Shader.Find("LowObj");
-            all.MainColors = new Color[16];
-            for (int i = 0; i < all.MainColors.Length; i++)
-            {
-                all.MainColors[i] = new Color(i / 16f, 1f - i / 16f, 0.5f, 1f);
-            }
-            all.Ramp = Host.Build.Tex("Ramp");
+            MenuScene.Values();
 
             GameObject sounds = Host.Build.Obj("SoundManager");
             sounds.AddComponent<AudioSource>();

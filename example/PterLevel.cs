@@ -9,13 +9,7 @@ namespace Host
     {
         public static void Build(int level)
         {
-            AllValues values = Host.Build.Obj("Values").AddComponent<AllValues>();
-            values.ObjectsMap1 = Host.Build.Mat("Objects1");
-            values.ObjectsMap2 = Host.Build.Mat("Objects2");
-            values.ObjectsMap3 = Host.Build.Mat("Objects3");
-            values.CarsMap1 = Host.Build.Mat("Cars1");
-            values.HighObj = Shader.Find("HighObj");
-            values.LowObj = Shader.Find("LowObj");
+            MenuScene.Values();
 
             GameObject hud = Host.Build.Obj("HUD");
             hud.AddComponent<AudioSource>();

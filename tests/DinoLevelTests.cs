@@ -312,7 +312,8 @@ public class DinoLevelTests
             s.Wait(1f);
         }
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
-        Assert.True(MainMenu.fromPlay);
+        s.Wait(0.1f);
+        Assert.True((bool)Build.Get(Object.FindObjectOfType<MainMenu>(), "LevelMenu"), "the menu did not open on the level list");
         Assert.Equal(0, PlayerPrefsX.GetIntArray("LvlUnlocked")[3]);
         Assert.Equal(1, PlayerPrefsX.GetIntArray("LvlStars")[2]);
         Assert.Contains(LeaderboardManager.instance.GetLeaderboard("arena"), v => v.score == score);

@@ -237,6 +237,14 @@ public class MenuTests
         Assert.Equal(3, PlayerPrefs.GetInt("DinoColor"));
         Color kept = TestHost.Find<AllValues>("Values").MainColors[3];
         Assert.Equal(kept, TestHost.Find<MeshRenderer>("GeneralModel").material.GetColor("_Color"));
+        session = TestHost.Restart("Menu");
+        session.Wait(0.1f);
+        session.Click("LevelsButton");
+        session.Wait(1f);
+        session.Click("Level2");
+        session.Wait(0.1f);
+        Material skin = (Material)Build.Get(UnityEngine.Object.FindObjectOfType<DinoController>(), "DinoMaterial");
+        Assert.Equal(kept, skin.GetColor("_Color"));
         Assert.Empty(Engine.Errors);
     }
 

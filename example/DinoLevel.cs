@@ -90,9 +90,10 @@ namespace Host
             return dino;
         }
 
-        private static void BuildHud(DinoController dino)
+        /// <summary>The level's HUD object with Interface, its sounds and the energy and health sliders.</summary>
+        public static GameObject Hud(string name)
         {
-            GameObject hud = Host.Build.Obj("Interface");
+            GameObject hud = Host.Build.Obj(name);
             hud.AddComponent<AudioSource>();
             Interface ui = hud.AddComponent<Interface>();
             Host.Build.Set(ui, "SHitBird", Host.Build.Sound("HitBird"));
@@ -100,6 +101,12 @@ namespace Host
             Host.Build.Set(ui, "SHitTree", Host.Build.Sound("HitTree"));
             Host.Build.Slider("EnergySlider", hud.transform);
             Host.Build.Slider("HealthSlider", hud.transform);
+            return hud;
+        }
+
+        private static void BuildHud(DinoController dino)
+        {
+            GameObject hud = Hud("Interface");
             Slider house = Host.Build.Slider("HouseHPSlider", hud.transform);
             Host.Build.Obj("HouseIconOn", house.transform).AddComponent<Image>();
             Host.Build.Obj("Stick", Host.Build.Obj("CNJoystick", hud.transform).transform);

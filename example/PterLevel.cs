@@ -11,14 +11,7 @@ namespace Host
         {
             MenuScene.Values();
 
-            GameObject hud = Host.Build.Obj("HUD");
-            hud.AddComponent<AudioSource>();
-            Interface face = hud.AddComponent<Interface>();
-            Host.Build.Set(face, "SHitBird", Host.Build.Sound("HitBird"));
-            Host.Build.Set(face, "SMonet", Host.Build.Sound("Monet"));
-            Host.Build.Set(face, "SHitTree", Host.Build.Sound("HitTree"));
-            Host.Build.Slider("EnergySlider", hud.transform);
-            Host.Build.Slider("HealthSlider", hud.transform);
+            GameObject hud = DinoLevel.Hud("HUD");
             Host.Build.Obj("Overlay", hud.transform).AddComponent<Image>();
             Host.Build.Text("ScoreText", hud.transform, "0");
             GameObject joystick = Host.Build.Obj("CNJoystick", hud.transform);

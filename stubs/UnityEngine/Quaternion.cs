@@ -215,7 +215,7 @@ namespace UnityEngine
         /// </summary>
         public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
         {
-            return SlerpUnclamped(a, b, Clamp01(t));
+            return SlerpUnclamped(a, b, Math.Clamp(t, 0f, 1f));
         }
 
         /// <summary>
@@ -224,17 +224,9 @@ namespace UnityEngine
         /// </summary>
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
         {
-            t = Clamp01(t);
+            t = Math.Clamp(t, 0f, 1f);
             double ax, ay, az, aw, bx, by, bz, bw;
-            Normalized(a, out ax, out ay, out az, out aw);
-            Normalized(b, out bx, out by, out bz, out bw);
-            if (ax * bx + ay * by + az * bz + aw * bw < 0.0)
-            {
-                bx = -bx;
-                by = -by;
-                bz = -bz;
-                bw = -bw;
-            }
+            ShortArc(a, b, out ax, out ay, out az, out aw, out bx, out by, out bz, out bw);
             return NormalizedFrom(
                 ax + (bx - ax) * t,
                 ay + (by - ay) * t,
@@ -312,17 +304,7 @@ namespace UnityEngine
         private static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
         {
             double ax, ay, az, aw, bx, by, bz, bw;
-            Normalized(a, out ax, out ay, out az, out aw);
-            Normalized(b, out bx, out by, out bz, out bw);
-            double dot = ax * bx + ay * by + az * bz + aw * bw;
-            if (dot < 0.0)
-            {
-                bx = -bx;
-                by = -by;
-                bz = -bz;
-                bw = -bw;
-                dot = -dot;
-            }
+            double dot = ShortArc(a, b, out ax, out ay, out az, out aw, out bx, out by, out bz, out bw);
 
             double wa;
             double wb;
@@ -346,19 +328,29 @@ namespace UnityEngine
                 aw * wa + bw * wb);
         }
 
-        // Angle in degrees of the rotation that takes a to b.
-        private static double AngleBetween(Quaternion a, Quaternion b)
+        // Both rotations normalized, with b negated where needed so that the two lie on the shorter
+        // arc; returns their dot product, then never negative.
+        private static double ShortArc(Quaternion a, Quaternion b, out double ax, out double ay, out double az, out double aw, out double bx, out double by, out double bz, out double bw)
         {
-            double ax, ay, az, aw, bx, by, bz, bw;
             Normalized(a, out ax, out ay, out az, out aw);
             Normalized(b, out bx, out by, out bz, out bw);
-            if (ax * bx + ay * by + az * bz + aw * bw < 0.0)
+            double dot = ax * bx + ay * by + az * bz + aw * bw;
+            if (dot < 0.0)
             {
                 bx = -bx;
                 by = -by;
                 bz = -bz;
                 bw = -bw;
+                dot = -dot;
             }
+            return dot;
+        }
+
+        // Angle in degrees of the rotation that takes a to b.
+        private static double AngleBetween(Quaternion a, Quaternion b)
+        {
+            double ax, ay, az, aw, bx, by, bz, bw;
+            ShortArc(a, b, out ax, out ay, out az, out aw, out bx, out by, out bz, out bw);
             double dx = ax - bx, dy = ay - by, dz = az - bz, dw = aw - bw;
             double sx = ax + bx, sy = ay + by, sz = az + bz, sw = aw + bw;
             double difference = Math.Sqrt(dx * dx + dy * dy + dz * dz + dw * dw);
@@ -453,19 +445,6 @@ namespace UnityEngine
                 result = 0f;
             }
             return result;
-        }
-
-        private static float Clamp01(float t)
-        {
-            if (t < 0f)
-            {
-                return 0f;
-            }
-            if (t > 1f)
-            {
-                return 1f;
-            }
-            return t;
         }
     }
 }

@@ -93,7 +93,7 @@ namespace UnityEngine
         /// </summary>
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
         {
-            t = Clamp01(t);
+            t = Math.Clamp(t, 0f, 1f);
             return new Vector3(
                 a.x + (b.x - a.x) * t,
                 a.y + (b.y - a.y) * t,
@@ -107,7 +107,7 @@ namespace UnityEngine
         /// </summary>
         public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
         {
-            t = Clamp01(t);
+            t = Math.Clamp(t, 0f, 1f);
             double lengthA = a.magnitude;
             double lengthB = b.magnitude;
             if (lengthA < Epsilon || lengthB < Epsilon)
@@ -180,19 +180,6 @@ namespace UnityEngine
                 a.y * b.z - a.z * b.y,
                 a.z * b.x - a.x * b.z,
                 a.x * b.y - a.y * b.x);
-        }
-
-        private static float Clamp01(float t)
-        {
-            if (t < 0f)
-            {
-                return 0f;
-            }
-            if (t > 1f)
-            {
-                return 1f;
-            }
-            return t;
         }
 
         public static Vector3 operator +(Vector3 a, Vector3 b)

@@ -468,10 +468,10 @@ public class DinoController : MonoBehaviour
             // holding the button re-triggers it every time the cooldown expires.
             if ((btn1 || Input.GetKey(KeyCode.J)) && Attack1Time > 1.04f)
             {
-                endRotat = false;
 
                 if (!action && !attack2 && Energy > 8f)
                 {
+                    endRotat = false;
                     trailrend[1].enabled = true;
                     Attack1Time = 0f;
                     if (numberan != 2)

@@ -777,11 +777,11 @@ public class MainMenu : MonoBehaviour
 
         if (TPoint.y > 160.5f)
         {
-            Points[4].position = new Vector3(TPoint.x, 160.5f, Zcam);
+            Points[4].position = new Vector3(Points[4].position.x, 160.5f, Zcam);
         }
         else if (TPoint.y < 30.5f)
         {
-            Points[4].position = new Vector3(TPoint.x, 30.5f, Zcam);
+            Points[4].position = new Vector3(Points[4].position.x, 30.5f, Zcam);
         }
     }
 

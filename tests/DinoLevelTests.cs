@@ -434,6 +434,9 @@ public class DinoLevelTests
         s.Key("J", 0.1f);
         Assert.Equal(plays, attacks.playCount);
 
+        s.Stick(-0.5f, -0.5f);
+        s.Wait(1f);
+        Assert.InRange(d.MoveOBJ.eulerAngles.y, 220f, 230f);
         s.Stick(0.5f, 0.5f);
         s.Wait(0.2f);
         s.Down("Sprint");

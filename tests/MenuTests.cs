@@ -470,6 +470,8 @@ public class MenuTests
         Assert.True(Interactable("Level1"));
         Assert.False(Interactable("Level2"));
         Assert.Equal(1, MainMenu.LastUnlockedLvl);
+        Assert.Equal(-80f, PointAt(4).x);
+        Assert.Equal(30.5f, PointAt(4).y);
 
         int[] unlocked = new int[30];
         for (int i = 0; i < 30; i++)

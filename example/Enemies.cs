@@ -371,6 +371,8 @@ namespace Host
         private static GameObject BuildBoss1()
         {
             GameObject go = Root("Boss1", "Boss", 30f, new Vector3(4f, 4f, 4f), true);
+            // Drag brings the body to rest once the script stops driving it (out of range after a charge).
+            go.GetComponent<Rigidbody>().drag = 2f;
             Build.Anim(go, "Forward", "Idle", "Right", "Left", "Death:3");
             Boss1 boss = Enemy<Boss1>(go, 20f);
             Build.Set(boss, "MyModel", Build.Obj("Model", go.transform));
@@ -426,11 +428,14 @@ namespace Host
             BossLast boss = go.AddComponent<BossLast>();
             boss.hp = hp;
             GameObject model = Model(go, "Start", "Attack1", "Attack2", "Attack3", "HeadAttack", "Rockets", "CoolDawn", "Death:3");
+            // BossLast turns the model with LookRotation of the negated direction, so its front is
+            // its -z side: it starts turned to the platforms, with the swords and guns on that side.
+            model.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
             Build.Set(boss, "MyModel", model);
             GameObject[] swords = new GameObject[2];
             for (int i = 0; i < 2; i++)
             {
-                swords[i] = Build.Obj("Sword" + i, model.transform, new Vector3(i * 4f - 2f, 1f, 10f));
+                swords[i] = Build.Obj("Sword" + i, model.transform, new Vector3(i * 4f - 2f, 1f, -10f));
                 swords[i].layer = Physics.IgnoreRaycastLayer;
                 Build.Box(swords[i], new Vector3(3f, 4f, 6f), true);
                 Build.Set(swords[i].AddComponent<BossCollision>(), "isSword", true);
@@ -439,8 +444,16 @@ namespace Host
             Build.Set(boss, "SwordColls", swords);
             boss.SwDust1 = Build.Particles("SwDust1", swords[0].transform);
             boss.SwDust2 = Build.Particles("SwDust2", swords[1].transform);
-            Build.Set(boss, "Rockets", Stream(Gun("Rockets", model.transform, 5f), 2f, true).gameObject);
-            Build.Set(boss, "Fire", Stream(Gun("Fire", model.transform, 3f), 5f, true).gameObject);
+            ParticleSystem rockets = Stream(Gun("Rockets", model.transform, 5f), 2f, true);
+            ParticleSystem fire = Stream(Gun("Fire", model.transform, 3f), 5f, true);
+            foreach (ParticleSystem gun in new[] { rockets, fire })
+            {
+                gun.transform.localPosition = new Vector3(0f, 1.5f, -4f);
+                gun.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
+            }
+            rockets.gameObject.SetActive(false);
+            Build.Set(boss, "Rockets", rockets.gameObject);
+            Build.Set(boss, "Fire", fire.gameObject);
             Build.Set(boss, "StartBurst", Build.Particles("StartBurst", go.transform).gameObject);
             Build.Set(boss, "Platforms", platforms);
             Build.Set(boss, "Bridge", bridge);

@@ -33,6 +33,52 @@ public class EnemyTests
         return condition();
     }
 
+    /// <summary>Counts the particle hits on the dino that its particle system reports.</summary>
+    private class DinoHits : MonoBehaviour
+    {
+        public int Count;
+
+        private void OnParticleCollision(GameObject other)
+        {
+            if (other.GetComponent<DinoController>() != null)
+            {
+                Count++;
+            }
+        }
+    }
+
+    /// <summary>Opens a level with a save whose health and bite keep the dino alive through a boss fight.</summary>
+    private static Session StrongDino(string level)
+    {
+        TestHost.Start(level);
+        PlayerPrefs.SetFloat("Health", 1e7f);
+        PlayerPrefs.SetInt("Attack1Value", 1000);
+        Session session = TestHost.Restart(level);
+        session.Wait(0.2f);
+        return session;
+    }
+
+    /// <summary>Steers the stick towards the target while it is farther than keep, until the condition holds.</summary>
+    private static bool Follow(Session session, Func<Transform> target, float keep, Func<bool> condition, float seconds)
+    {
+        bool held = Until(() =>
+        {
+            Vector3 way = target().position - Dino.position;
+            way.y = 0f;
+            if (way.magnitude > keep)
+            {
+                session.Stick(way.normalized.x + 0.001f, way.normalized.z + 0.001f);
+            }
+            else
+            {
+                session.Stick(0f, 0f);
+            }
+            return condition();
+        }, seconds);
+        session.Stick(0f, 0f);
+        return held;
+    }
+
     /// <summary>Holds J (bite) until the score rises; the heal shows in the frame the enemy dies.</summary>
     private static void BiteToDeath(int minScore, int maxScore)
     {
@@ -139,33 +185,80 @@ public class EnemyTests
     }
 
     [Fact]
-    public void Boss1StepsThroughItsFourStatesAndPaysOnDeath()
+    public void Boss1StepsThroughItsFourStatesAndDiesToBites()
     {
-        Level();
-        Boss1 boss = Enemies.Spawn("Boss1", Dino.position + new Vector3(0f, 0f, -70f)).GetComponent<Boss1>();
+        Session session = StrongDino("15");
+        Boss1 boss = UnityEngine.Object.FindObjectOfType<Boss1>();
+        GameObject model = boss.transform.Find("Model").gameObject;
         GameObject shocker = boss.transform.Find("Shocker").gameObject;
-        Engine.Run(0.1f);
-        Assert.True(boss.Bullets.isPlaying && boss.Rockets.isStopped);
+        Assert.False(model.activeSelf);
+        Assert.True(Follow(session, () => boss.transform, 35f, () => model.activeSelf, 5f), "the boss did not wake");
         Assert.True(Until(() => boss.Bullets.particleCount > 1, 1f), "the guns do not stream");
-        Assert.True(Until(() => boss.State == 1, 5.2f));
+        Assert.True(Follow(session, () => boss.transform, 35f, () => boss.State == 1, 5.2f));
         Engine.Run(0.1f);
         Assert.True(boss.Rockets.isPlaying && boss.Bullets.isStopped);
-        Assert.True(Until(() => boss.State == 2, 5.2f));
+        Assert.True(Follow(session, () => boss.transform, 35f, () => boss.State == 2, 5.2f));
         Engine.Run(0.1f);
         Assert.True(shocker.activeSelf, "no charge with the shocker");
-        Assert.True(Until(() => DinoController.DinoHP < AllValues.Health, 5f), "the charge did not burn the dino");
-        Assert.True(Until(() => boss.State == 3, 5.2f));
+        float hp = DinoController.DinoHP;
+        Assert.True(Until(() => DinoController.DinoHP < hp, 5f), "the charge did not burn the dino");
+
+        // The charge carries the boss out of range, where it hides and comes to rest; it wakes
+        // again each time the dino walks back into range, until the charge's time is up.
+        Assert.True(Until(() => !model.activeSelf, 5f), "the charge stayed in range");
+        Assert.True(Follow(session, () => boss.transform, 0f, () => boss.State == 3, 60f), "the boss did not come back from its charge");
         Engine.Run(0.1f);
         Assert.False(shocker.activeSelf);
-        Assert.True(Until(() => boss.State == 0, 5.2f));
+        Assert.True(Follow(session, () => boss.transform, 35f, () => boss.State == 0, 5.2f));
 
         int score = AllValues.CurrentScore;
-        float hp = DinoController.DinoHP;
-        boss.hp.health = 0f;
-        Engine.Step();
+        hp = DinoController.DinoHP;
+        Input.SetKey(KeyCode.J, true);
+        Assert.True(Follow(session, () => boss.transform, 5f, () =>
+        {
+            if (AllValues.CurrentScore == score)
+            {
+                hp = DinoController.DinoHP;
+                return false;
+            }
+            return true;
+        }, 20f), "the boss did not die to bites");
+        Input.SetKey(KeyCode.J, false);
         Assert.Equal(500 * DinoController.Ratio, AllValues.CurrentScore - score);
         Assert.True(DinoController.DinoHP > hp, "no heal on the boss's death");
         Assert.True(Until(() => !boss, 4.5f));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void LastBossHitsTheDinoAheadWithSwordsFireAndRockets()
+    {
+        Session session = StrongDino("30");
+        BossLast boss = UnityEngine.Object.FindObjectOfType<BossLast>();
+        GameObject sword = ((GameObject[])Build.Get(boss, "SwordColls"))[0];
+        GameObject fire = (GameObject)Build.Get(boss, "Fire");
+        GameObject rockets = (GameObject)Build.Get(boss, "Rockets");
+
+        // Up to the start trigger, unhurt, then over the centre platform onto the one ahead of the boss.
+        float hp = DinoController.DinoHP;
+        session.Stick(0.01f, 1f);
+        Assert.True(Until(() => boss.StateTimer >= 0f, 10f), "the fight did not start");
+        Assert.Equal(hp, DinoController.DinoHP);
+        Assert.True(Until(() => (int)Build.Get(boss, "collis") == 3, 4f), "the dino did not reach the platform ahead");
+        Engine.Run(0.5f);
+        session.Stick(0f, 0f);
+
+        // The swords hit as they come out, then the fire and the rockets, then the swords again.
+        Assert.True(Until(() => DinoController.DinoHP < hp, 6f), "no sword hit");
+        DinoHits fireHits = fire.AddComponent<DinoHits>();
+        DinoHits rocketHits = rockets.AddComponent<DinoHits>();
+        Assert.True(Until(() => fireHits.Count > 1, 20f), "the fire does not reach the dino");
+        Assert.True(Until(() => rocketHits.Count > 1, 20f), "the rockets do not reach the dino");
+        Assert.True(Until(() => sword.activeSelf, 20f));
+        hp = DinoController.DinoHP;
+        Engine.Step();
+        Assert.True(DinoController.DinoHP < hp, "no second sword hit");
+
         Assert.Empty(Engine.Errors);
     }
 

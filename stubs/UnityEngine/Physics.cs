@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine, written for this project: plain physics. Colliders are axis-aligned
-// boxes; rigidbodies move by their velocity (no gravity, no pushing apart); overlapping pairs get
-// trigger or collision messages; rays hit the nearest box they do not start inside.
+// boxes; rigidbodies move by their velocity, slowed by their drag (no gravity, no pushing apart);
+// overlapping pairs get trigger or collision messages; rays hit the nearest box they do not start
+// inside.
 using System;
 using System.Collections.Generic;
 
@@ -33,6 +34,7 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public float mass = 1f;
+        public float drag;
         public bool isKinematic;
         public bool useGravity = true;
         public bool freezeRotation;
@@ -208,6 +210,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
+                body.velocity *= Math.Max(0f, 1f - body.drag * dt);
                 Vector3 v = body.velocity;
                 if ((body.constraints & RigidbodyConstraints.FreezePositionX) != 0)
                 {

@@ -79,13 +79,15 @@ public class EnemyTests
         return held;
     }
 
-    /// <summary>Holds J (bite) until the score rises; the heal shows in the frame the enemy dies.</summary>
-    private static void BiteToDeath(int minScore, int maxScore)
+    /// <summary>
+    /// Holds J (bite) until the score rises, following the target if one is given; the heal shows
+    /// in the frame the enemy dies.
+    /// </summary>
+    private static void BiteToDeath(int minScore, int maxScore, Session session = null, Transform target = null)
     {
         int score = AllValues.CurrentScore;
         float hpBefore = DinoController.DinoHP;
-        Input.SetKey(KeyCode.J, true);
-        Assert.True(Until(() =>
+        Func<bool> died = () =>
         {
             if (AllValues.CurrentScore == score)
             {
@@ -93,7 +95,9 @@ public class EnemyTests
                 return false;
             }
             return true;
-        }, 10f), "the enemy did not die to bites");
+        };
+        Input.SetKey(KeyCode.J, true);
+        Assert.True(target == null ? Until(died, 10f) : Follow(session, () => target, 5f, died, 10f), "the enemy did not die to bites");
         Input.SetKey(KeyCode.J, false);
         Assert.InRange(AllValues.CurrentScore - score, minScore, maxScore);
         if (hpBefore < AllValues.Health)
@@ -211,21 +215,7 @@ public class EnemyTests
         Assert.False(shocker.activeSelf);
         Assert.True(Follow(session, () => boss.transform, 35f, () => boss.State == 0, 5.2f));
 
-        int score = AllValues.CurrentScore;
-        hp = DinoController.DinoHP;
-        Input.SetKey(KeyCode.J, true);
-        Assert.True(Follow(session, () => boss.transform, 5f, () =>
-        {
-            if (AllValues.CurrentScore == score)
-            {
-                hp = DinoController.DinoHP;
-                return false;
-            }
-            return true;
-        }, 20f), "the boss did not die to bites");
-        Input.SetKey(KeyCode.J, false);
-        Assert.Equal(500 * DinoController.Ratio, AllValues.CurrentScore - score);
-        Assert.True(DinoController.DinoHP > hp, "no heal on the boss's death");
+        BiteToDeath(500 * DinoController.Ratio, 500 * DinoController.Ratio, session, boss.transform);
         Assert.True(Until(() => !boss, 4.5f));
         Assert.Empty(Engine.Errors);
     }

@@ -33,6 +33,8 @@ public class MapGenerator : MonoBehaviour
     public float SpawnX1, SpawnY1;
     public float SpawnX2, SpawnY2;
     public bool End1, End2, End3;
+    // Every place that holds a tile, so no second tile is built on it.
+    HashSet<Vector2> built = new HashSet<Vector2>();
 
     void Awake()
     {
@@ -47,6 +49,7 @@ public class MapGenerator : MonoBehaviour
         {
             for (int z = -1; z < size; z++)
             {
+                built.Add(new Vector2(100 * x, 100 * z));
                 GameObject objArea = Instantiate(block[Random.Range(0, block.Length)], new Vector3(100 * x, 0.2f, 100 * z), Quaternion.Euler(new Vector3(0, rots[Random.Range(0, rots.Length)], 0)));
                 objArea.transform.parent = gameObject.transform;
                 objArea.SetActive(true);
@@ -94,10 +97,11 @@ public class MapGenerator : MonoBehaviour
     /// </summary>
     IEnumerator PlayerX_50()
     {
+        float x = Move_X, y = Move_Y;
         yield return new WaitForSeconds(0.2f);
-        // Reads Move_X after the delay, so a further move in that time shifts where the tiles go.
-        SpawnX = Move_X + 100;
-        SpawnY = Move_Y;
+        // Keeps the centre of this move, so a further move during the delay builds its own column.
+        SpawnX = x + 100;
+        SpawnY = y;
         SpawnY1 = SpawnY + 100;
         SpawnX1 = SpawnX;
         SpawnY2 = SpawnY - 100;
@@ -106,9 +110,10 @@ public class MapGenerator : MonoBehaviour
     }
     IEnumerator PlayerX__50()
     {
+        float x = Move_X, y = Move_Y;
         yield return new WaitForSeconds(0.4f);
-        SpawnX = Move_X - 100;
-        SpawnY = Move_Y;
+        SpawnX = x - 100;
+        SpawnY = y;
         SpawnY1 = SpawnY + 100;
         SpawnX1 = SpawnX;
         SpawnY2 = SpawnY - 100;
@@ -117,9 +122,10 @@ public class MapGenerator : MonoBehaviour
     }
     IEnumerator PlayerY_50()
     {
+        float x = Move_X, y = Move_Y;
         yield return new WaitForSeconds(0.6f);
-        SpawnX = Move_X;
-        SpawnY = Move_Y + 100;
+        SpawnX = x;
+        SpawnY = y + 100;
         SpawnX1 = SpawnX + 100;
         SpawnY1 = SpawnY;
         SpawnX2 = SpawnX - 100;
@@ -128,9 +134,10 @@ public class MapGenerator : MonoBehaviour
     }
     IEnumerator PlayerY__50()
     {
+        float x = Move_X, y = Move_Y;
         yield return new WaitForSeconds(0.8f);
-        SpawnX = Move_X;
-        SpawnY = Move_Y - 100;
+        SpawnX = x;
+        SpawnY = y - 100;
         SpawnX1 = SpawnX + 100;
         SpawnY1 = SpawnY;
         SpawnX2 = SpawnX - 100;
@@ -138,27 +145,37 @@ public class MapGenerator : MonoBehaviour
         StartCoroutine(SpawnCor());
     }
     /// <summary>
-    /// Uses shared fields, so overlapping runs can place tiles at the positions set by the most
-    /// recent move.
+    /// Takes its three places from the shared fields at its start, so a later move cannot shift
+    /// them; a place that already holds a tile is skipped.
     /// </summary>
     IEnumerator SpawnCor()
     {
+        Vector2 at = new Vector2(SpawnX, SpawnY), at1 = new Vector2(SpawnX1, SpawnY1), at2 = new Vector2(SpawnX2, SpawnY2);
         Destroyed = false;
         yield return new WaitForSeconds(0.0015f);
-        ob = Instantiate(block[Random.Range(0, block.Length)], new Vector3(SpawnX, 0.2f, SpawnY), Quaternion.Euler(new Vector3(0, rots[Random.Range(0, rots.Length)], 0)));
-        ob.transform.parent = gameObject.transform;
-        yield return new WaitForFixedUpdate();
-        ob.SetActive(true);
+        if (built.Add(at))
+        {
+            ob = Instantiate(block[Random.Range(0, block.Length)], new Vector3(at.x, 0.2f, at.y), Quaternion.Euler(new Vector3(0, rots[Random.Range(0, rots.Length)], 0)));
+            ob.transform.parent = gameObject.transform;
+            yield return new WaitForFixedUpdate();
+            ob.SetActive(true);
+        }
         yield return new WaitForSeconds(0.0015f);
-        ob1 = Instantiate(block[Random.Range(0, block.Length)], new Vector3(SpawnX1, 0.2f, SpawnY1), Quaternion.Euler(new Vector3(0, rots[Random.Range(0, rots.Length)], 0)));
-        ob1.transform.parent = gameObject.transform;
+        if (built.Add(at1))
+        {
+            ob1 = Instantiate(block[Random.Range(0, block.Length)], new Vector3(at1.x, 0.2f, at1.y), Quaternion.Euler(new Vector3(0, rots[Random.Range(0, rots.Length)], 0)));
+            ob1.transform.parent = gameObject.transform;
+            yield return new WaitForSeconds(0.0015f);
+            ob1.SetActive(true);
+        }
         yield return new WaitForSeconds(0.0015f);
-        ob1.SetActive(true);
-        yield return new WaitForSeconds(0.0015f);
-        ob2 = Instantiate(block[Random.Range(0, block.Length)], new Vector3(SpawnX2, 0.2f, SpawnY2), Quaternion.Euler(new Vector3(0, rots[Random.Range(0, rots.Length)], 0)));
-        ob2.transform.parent = gameObject.transform;
-        yield return new WaitForSeconds(0.0015f);
-        ob2.SetActive(true);
+        if (built.Add(at2))
+        {
+            ob2 = Instantiate(block[Random.Range(0, block.Length)], new Vector3(at2.x, 0.2f, at2.y), Quaternion.Euler(new Vector3(0, rots[Random.Range(0, rots.Length)], 0)));
+            ob2.transform.parent = gameObject.transform;
+            yield return new WaitForSeconds(0.0015f);
+            ob2.SetActive(true);
+        }
         End2 = true;
         contin = true;
     }

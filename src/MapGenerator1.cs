@@ -41,6 +41,8 @@ public class MapGenerator1 : MonoBehaviour
     public bool End1 = false;
     public bool End2 = false;
     public bool End3 = false;
+    // Every place that holds a tile, so no second tile is built on it.
+    private HashSet<Vector2> built = new HashSet<Vector2>();
 
     void Awake()
     {
@@ -56,6 +58,7 @@ public class MapGenerator1 : MonoBehaviour
 		{			
 			for (int j = 0; j < size; j++)
 			{
+				built.Add(new Vector2(i*100, j*100));
 				GameObject bl = Instantiate (
 					Startblock[Random.Range(0, Startblock.Length)], 
 					new Vector3(i*100, 0.2f, j*100), 
@@ -174,13 +177,16 @@ public class MapGenerator1 : MonoBehaviour
 			temptime = 0;
 			timeactivate = false;
 							
-			ob.transform.parent = gameObject.transform;
+			if (ob != null)
+				ob.transform.parent = gameObject.transform;
 			StartCoroutine(WaitAndPrint());
 			
-			ob1.transform.parent = gameObject.transform;
+			if (ob1 != null)
+				ob1.transform.parent = gameObject.transform;
 			StartCoroutine(WaitAndPrint1());
 			
-			ob2.transform.parent = gameObject.transform;
+			if (ob2 != null)
+				ob2.transform.parent = gameObject.transform;
 			StartCoroutine(WaitAndPrint2());
 		}
 		
@@ -188,11 +194,13 @@ public class MapGenerator1 : MonoBehaviour
 
     /// <summary>
     /// Creates the three tiles 0.1 s apart into ob, ob1 and ob2, which Update reads once End2 is
-    /// set.
+    /// set; a place that already holds a tile leaves its field null.
     /// </summary>
     private IEnumerator SpawnCor()
 		{
 			yield return new WaitForSeconds(0.1f);
+			ob = null;
+			if (built.Add(new Vector2(SpawnX, SpawnY)))
 			{
 				ob = Instantiate (
 				block[Random.Range(0,block.Length)], 
@@ -202,6 +210,8 @@ public class MapGenerator1 : MonoBehaviour
 			
 			yield return new WaitForSeconds(0.1f);
 
+			ob1 = null;
+			if (built.Add(new Vector2(SpawnX1, SpawnY1)))
 			{
 				ob1 = Instantiate (
 				block[Random.Range(0,block.Length)], 
@@ -213,6 +223,8 @@ public class MapGenerator1 : MonoBehaviour
 			
 			yield return new WaitForSeconds(0.1f);
 
+			ob2 = null;
+			if (built.Add(new Vector2(SpawnX2, SpawnY2)))
 			{
 				ob2 = Instantiate (
 				block[Random.Range(0,block.Length)], 

@@ -1,5 +1,6 @@
 // Dinosaur level jobs J12-J17 and J22-J24, played through the host's level builder, then the rules
 // they rest on: the joystick angle, damage and heal, attack costs and touch damage by size.
+using System.Collections.Generic;
 using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -283,6 +284,17 @@ public class DinoLevelTests
                 {
                     Assert.True(part.gameObject.activeSelf, "revealed");
                 }
+            }
+            // Back over the border and ahead again, in danger zone "2": no two tiles share a place.
+            DinoController.DinoHP = 1000f;
+            WalkUntil(s, -0.7f, 0.01f, () => Pos().x < 45f);
+            s.Wait(1.5f);
+            WalkUntil(s, 0.7f, 0.01f, () => Pos().x > 55f);
+            s.Wait(1.5f);
+            HashSet<Vector3> places = new HashSet<Vector3>();
+            foreach (Transform tile in ground)
+            {
+                Assert.True(places.Add(tile.position), "two tiles at " + tile.position);
             }
         }
         Assert.Null(GameObject.Find("BotSpawn"));

@@ -303,18 +303,17 @@ public class DinoController : MonoBehaviour
         MyRigB.constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionY;
         SetAnimSpeeds();
         // Five hit effects are pooled once, parked far above the level, and reused in turn by RayH
-        // instead of being spawned per hit. Dsize/3, Dsize/10 and Dsize/5 are integer divisions,
-        // so small sizes can scale them to zero.
+        // instead of being spawned per hit, scaled by the dino's size: size 5 halves the start size.
         for (int x = 0; x < 5; x++)
         {
             GameObject hit = Instantiate(prefHit, Vector3.up * 5000, Quaternion.identity).gameObject;
-            hit.transform.localScale = new Vector3(Dsize/3, Dsize / 3, Dsize / 3);
+            hit.transform.localScale = new Vector3(Dsize / 3f, Dsize / 3f, Dsize / 3f);
             var MyMAIN = hit.GetComponent<ParticleSystem>().main;
-            MyMAIN.startSizeMultiplier *= Dsize/10;
+            MyMAIN.startSizeMultiplier *= Dsize / 10f;
             for(int i = 0; i< hit.transform.childCount; i++)
             {
                 MyMAIN = hit.transform.GetChild(i).GetComponent<ParticleSystem>().main;
-                MyMAIN.startSizeMultiplier *= Dsize / 5;
+                MyMAIN.startSizeMultiplier *= Dsize / 5f;
             }
             prefHits.Add(hit);
         }

@@ -78,6 +78,10 @@ public class DinoLevelTests
         Material skin = (Material)Host.Build.Get(d, "DinoMaterial");
         Assert.Equal(values.MainColors[9], skin.GetColor("_Color"));
         Assert.Same(values.Ramp, skin.GetTexture("_Ramp"));
+        GameObject hit = ((List<GameObject>)Host.Build.Get(d, "prefHits"))[0];
+        Assert.Equal(8f / 3f, hit.transform.localScale.x, 3);
+        Assert.Equal(0.8f, hit.GetComponent<ParticleSystem>().main.startSizeMultiplier, 3);
+        Assert.Equal(1.6f, hit.transform.GetChild(0).GetComponent<ParticleSystem>().main.startSizeMultiplier, 3);
         Assert.Empty(Engine.Errors);
     }
 

@@ -426,10 +426,13 @@ PterController.Ratio = AllValues.GetRatio(temp);
 
     public void StartDive()
     {
-        // The btn1 flag is set and cleared around the call only; Dive's energy check is skipped on
-        // this path.
+        // The btn1 flag is set and cleared around the call only; as with the button, a dive needs
+        // more than 30 energy and none running.
         this.btn1 = true;
-        base.StartCoroutine(this.Dive());
+        if (this.Energy > 30f && !this.action)
+        {
+            base.StartCoroutine(this.Dive());
+        }
         this.btn1 = false;
     }
 

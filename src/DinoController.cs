@@ -339,14 +339,14 @@ public class DinoController : MonoBehaviour
             arctg = Mathf.Atan(jtg);
             angle = arctg * -57.2957f + 90f;
         }
-        // Both axes negative lands the second branch in the wrong half-plane, so 180 is subtracted
-        // to move it to the lower-left quadrant; the negative result is wrapped later.
-        if (jxR < 0f && jyR < 0f)
+        // A stick to the left and not up lands the second branch in the wrong half-plane, so 180 is
+        // subtracted to move it to the lower-left quadrant; the negative result is wrapped later.
+        if (jxR < 0f && jyR <= 0f)
         {
             angle -= 180f;
         }
         //не ноль - значит было движение джойпада, мы обновляем угол вращения
-        if (arctg != 0f)
+        if (jxR != 0f || jyR != 0f)
         {
             lastangle = angle;
         }
@@ -393,7 +393,7 @@ public class DinoController : MonoBehaviour
         jy = joy.transform.localPosition.y;
 
         //вращение
-        if (jx == 0f || jy == 0f)
+        if (jx == 0f && jy == 0f)
         {
             JoyActive = false;
             mathspeed = 0f;          
@@ -1198,9 +1198,8 @@ public class DinoController : MonoBehaviour
                 }
                 HouseHPSlider.maxValue = hit.collider.transform.GetComponent<HP>().healthConst;
                 HouseHPSlider.value = hp;
-                // The house is destroyed here when its HP read before the damage above was at most
-                // maxdmg; since real damage is 100-110 % of maxdmg it is already at zero or below.
-                if (hp <= maxdmg)
+                // hp is read after the damage above, so the house is destroyed once it has none left.
+                if (hp <= 0f)
                 {
                     if (HouseHPSlider.gameObject.activeSelf)
                     {

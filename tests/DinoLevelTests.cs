@@ -375,17 +375,13 @@ public class DinoLevelTests
     {
         Session s = TestHost.Start("1");
         DinoController d = Dino();
-        float[,] cases = { { 0.5f, 0.5f, 45f }, { 0.5f, -0.5f, 135f }, { -0.5f, -0.5f, 225f }, { -0.5f, 0.5f, 315f }, { 0.2f, 0.6f, 18.43f } };
+        float[,] cases = { { 0.5f, 0.5f, 45f }, { 0.5f, -0.5f, 135f }, { -0.5f, -0.5f, 225f }, { -0.5f, 0.5f, 315f }, { 0.2f, 0.6f, 18.43f }, { -0.5f, 0f, 270f } };
         for (int i = 0; i < cases.GetLength(0); i++)
         {
             s.Stick(cases[i, 0], cases[i, 1]);
             s.Wait(2.5f);
             Assert.Equal(cases[i, 2], d.MoveOBJ.eulerAngles.y, 0);
         }
-        Vector3 p = Pos();
-        s.Stick(0.5f, 0f);
-        s.Wait(0.5f);
-        Assert.Equal(p, Pos());
         Assert.Empty(Engine.Errors);
     }
 

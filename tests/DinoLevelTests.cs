@@ -1,5 +1,6 @@
 // Dinosaur level jobs J12-J17 and J22-J24, played through the host's level builder, then the rules
 // they rest on: the joystick angle, damage and heal, attack costs and touch damage by size.
+using System.Collections.Generic;
 using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -77,6 +78,10 @@ public class DinoLevelTests
         Material skin = (Material)Host.Build.Get(d, "DinoMaterial");
         Assert.Equal(values.MainColors[9], skin.GetColor("_Color"));
         Assert.Same(values.Ramp, skin.GetTexture("_Ramp"));
+        GameObject hit = ((List<GameObject>)Host.Build.Get(d, "prefHits"))[0];
+        Assert.Equal(8f / 3f, hit.transform.localScale.x, 3);
+        Assert.Equal(0.8f, hit.GetComponent<ParticleSystem>().main.startSizeMultiplier, 3);
+        Assert.Equal(1.6f, hit.transform.GetChild(0).GetComponent<ParticleSystem>().main.startSizeMultiplier, 3);
         Assert.Empty(Engine.Errors);
     }
 
@@ -284,6 +289,17 @@ public class DinoLevelTests
                     Assert.True(part.gameObject.activeSelf, "revealed");
                 }
             }
+            // Back over the border and ahead again, in danger zone "2": no two tiles share a place.
+            DinoController.DinoHP = 1000f;
+            WalkUntil(s, -0.7f, 0.01f, () => Pos().x < 45f);
+            s.Wait(1.5f);
+            WalkUntil(s, 0.7f, 0.01f, () => Pos().x > 55f);
+            s.Wait(1.5f);
+            HashSet<Vector3> places = new HashSet<Vector3>();
+            foreach (Transform tile in ground)
+            {
+                Assert.True(places.Add(tile.position), "two tiles at " + tile.position);
+            }
         }
         Assert.Null(GameObject.Find("BotSpawn"));
         Assert.Empty(Engine.Errors);
@@ -359,17 +375,13 @@ public class DinoLevelTests
     {
         Session s = TestHost.Start("1");
         DinoController d = Dino();
-        float[,] cases = { { 0.5f, 0.5f, 45f }, { 0.5f, -0.5f, 135f }, { -0.5f, -0.5f, 225f }, { -0.5f, 0.5f, 315f }, { 0.2f, 0.6f, 18.43f } };
+        float[,] cases = { { 0.5f, 0.5f, 45f }, { 0.5f, -0.5f, 135f }, { -0.5f, -0.5f, 225f }, { -0.5f, 0.5f, 315f }, { 0.2f, 0.6f, 18.43f }, { -0.5f, 0f, 270f } };
         for (int i = 0; i < cases.GetLength(0); i++)
         {
             s.Stick(cases[i, 0], cases[i, 1]);
             s.Wait(2.5f);
             Assert.Equal(cases[i, 2], d.MoveOBJ.eulerAngles.y, 0);
         }
-        Vector3 p = Pos();
-        s.Stick(0.5f, 0f);
-        s.Wait(0.5f);
-        Assert.Equal(p, Pos());
         Assert.Empty(Engine.Errors);
     }
 

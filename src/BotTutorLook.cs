@@ -114,11 +114,12 @@ public class BotTutorLook : MonoBehaviour
 
     /// <summary>
     /// Regen and score here are fixed and not scaled by Ratio, unlike the other bots. SoldierCount
-    /// isn't lowered here.
+    /// is lowered here, as Awake raised it.
     /// </summary>
     private void DeleteP()
     {
         Dino.GetComponent<DinoController>().EnemyList.Remove(transform);
+        Dino.GetComponent<DinoController>().SoldierCount--;
         Instantiate(DeadFX, myTransform.position + new Vector3(0, 2.6f, 0), Quaternion.identity);
         Destroy(gameObject,AnimModel.GetComponent<Animation>().GetClip("Death").length);
         DinoController.RegenHP(5);

@@ -36,6 +36,7 @@ public class HoverTank1 : MonoBehaviour
 	private void Awake()
 	{
 		Dino = GameObject.FindWithTag("Player").transform;
+		Dino.GetComponent<DinoController>().SoldierCount++;
 		animnum = 0;
 		myTransform = base.transform;
 		Deactivate();

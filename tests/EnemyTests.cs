@@ -81,17 +81,20 @@ public class EnemyTests
 
     /// <summary>
     /// Holds J (bite) until the score rises, following the target if one is given; the heal shows
-    /// in the frame the enemy dies.
+    /// in the frame the enemy dies. Returns the change of the soldier count in that frame.
     /// </summary>
-    private static void BiteToDeath(int minScore, int maxScore, Session session = null, Transform target = null)
+    private static int BiteToDeath(int minScore, int maxScore, Session session = null, Transform target = null)
     {
+        DinoController dino = Dino.GetComponent<DinoController>();
         int score = AllValues.CurrentScore;
         float hpBefore = DinoController.DinoHP;
+        int soldiers = dino.SoldierCount;
         Func<bool> died = () =>
         {
             if (AllValues.CurrentScore == score)
             {
                 hpBefore = DinoController.DinoHP;
+                soldiers = dino.SoldierCount;
                 return false;
             }
             return true;
@@ -104,6 +107,7 @@ public class EnemyTests
         {
             Assert.True(DinoController.DinoHP > hpBefore, "no heal on the kill");
         }
+        return dino.SoldierCount - soldiers;
     }
 
     [Theory]
@@ -121,7 +125,10 @@ public class EnemyTests
     public void EnemyWakesFiresAndDiesToBites(string kind, float fireDistance, float biteDistance, int minScore, int maxScore)
     {
         Level();
+        DinoController dino = Dino.GetComponent<DinoController>();
+        int soldiers = dino.SoldierCount;
         GameObject far = Enemies.Spawn(kind, Dino.position + new Vector3(70f, 0f, 0f));
+        int counted = dino.SoldierCount - soldiers;
         Vector3 farPosition = far.transform.position;
         GameObject enemy = null;
         if (fireDistance > 0f)
@@ -133,7 +140,7 @@ public class EnemyTests
         {
             enemy = Enemies.Spawn(kind, Dino.position + new Vector3(0f, 0f, -biteDistance));
         }
-        BiteToDeath(minScore, maxScore);
+        Assert.True(-counted == BiteToDeath(minScore, maxScore), kind + " did not take back at its death the soldier it counted");
         Assert.True(Until(() => !enemy, 6f), kind + " was not removed after its death");
         Assert.Equal(farPosition, far.transform.position);
         foreach (ParticleSystem ps in far.GetComponentsInChildren<ParticleSystem>(true))

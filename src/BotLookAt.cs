@@ -65,10 +65,10 @@ public class BotLookAt : MonoBehaviour
                 // yaw-only facing.
                 Loook.x = 0;Loook.z = 0;
                 myTransform.rotation = Loook;
-                if (distance < 141)
+                if (distance < 141 || hp.health <= 0)
                 {
-                    // Death is checked only inside the close band, below 141 squared (about 11.9
-                    // units).
+                    // Death is checked here at any distance; below 141 squared (about 11.9 units)
+                    // the bot backs off.
                     if (hp.health <= 0)
                     {
                         DeleteP();

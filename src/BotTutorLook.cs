@@ -52,8 +52,9 @@ public class BotTutorLook : MonoBehaviour
                 Vector3 tPos = myTransform.InverseTransformDirection(Dino.position - myTransform.position);
                 tPos.y = 0;
                 myTransform.forward = transform.rotation * tPos;
-                // Death is checked only when very close: below 1.5 scaled, about 11.9 units.
-                if (distance < 1.5f)
+                // Death is checked at any distance; below 1.5 scaled (about 11.9 units) the bot
+                // doesn't attack.
+                if (distance < 1.5f || hp.health <= 0)
                 {
                     health = hp.health;
                     if (health <= 0)

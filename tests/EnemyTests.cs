@@ -110,6 +110,17 @@ public class EnemyTests
         return dino.SoldierCount - soldiers;
     }
 
+    /// <summary>Opens level 2 with a save whose dino has the largest size, so its bite reaches farther.</summary>
+    private static Session BigDino(int bite)
+    {
+        TestHost.Start("2");
+        PlayerPrefs.SetInt("DinoSizeValue", 10);
+        PlayerPrefs.SetInt("Attack1Value", bite);
+        Session session = TestHost.Restart("2");
+        session.Wait(0.2f);
+        return session;
+    }
+
     [Theory]
     [InlineData("BMP", 12f, 6f, 5, 5)]
     [InlineData("BotLookAt", 20f, 6f, 5, 5)]
@@ -172,6 +183,19 @@ public class EnemyTests
         Assert.True(aim.gameObject.activeSelf);
         Assert.InRange((aim.position - Dino.position).magnitude, 6f, 17f);
         Assert.Equal(new Vector3(aim.position.x, 20f, aim.position.z), rocket.transform.position);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void RangedBotsDieToABiteFromBeyondTheirCloseBand()
+    {
+        BigDino(3);
+        foreach (string kind in new[] { "BotLookAt", "BotTutorLook" })
+        {
+            GameObject bot = Enemies.Spawn(kind, Dino.position + new Vector3(0f, 0f, -13f));
+            BiteToDeath(5, 5);
+            Assert.True((bot.transform.position - Dino.position).magnitude > 12f);
+        }
         Assert.Empty(Engine.Errors);
     }
 

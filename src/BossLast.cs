@@ -149,8 +149,8 @@ public class BossLast : MonoBehaviour
             {
                 if (destroyedCount < 1)
                 {
-                    // Collapses the platform under the player (collis - 2). If collis is below 2,
-                    // only platform 0 cycles.
+                    // Collapses the platform under the player (collis - 2). If collis is 2 or
+                    // below, only platform 0 cycles.
                     StartCoroutine(DestroyPlatform(collis));
                 }
                 else if (hp.health < hp.healthConst / 3)
@@ -431,9 +431,10 @@ public class BossLast : MonoBehaviour
         BurstPlatforms[0].SetActive(false);
 
 
-        // Only collis values of 2 or more map to a platform in the array. The object is destroyed
-        // after 8 seconds, so it is still there during the 7-second wait.
-        if (num - 2 >= 0)
+        // Only collis values above 2 map to a platform that collapses; 2 is platform 0, which
+        // this routine raises and drops itself. The object is destroyed after 8 seconds, so it is
+        // still there during the 7-second wait.
+        if (num - 2 > 0)
         {
             Platforms[num - 2].transform.Find("Dust").gameObject.SetActive(true);
             Platforms[num - 2].GetComponent<Animation>()["Down"].speed = 0.5f;

@@ -314,6 +314,25 @@ public class EnemyTests
     }
 
     [Fact]
+    public void LastBossKilledFromPlatformZeroLeavesItStanding()
+    {
+        Session session = BigDino(1000);
+        BossLast boss = Enemies.Spawn("BossLast", Dino.position + new Vector3(0f, 0f, -4f)).GetComponentInChildren<BossLast>();
+        GameObject platform = ((GameObject[])Build.Get(boss, "Platforms"))[0];
+        float z = Dino.position.z;
+        session.Stick(0.01f, -1f);
+        Assert.True(Until(() => Dino.position.z < z - 9f, 4f));
+        session.Stick(0f, 0f);
+        // On platform 0 (collis 2) both collapses start as the boss dies; they raise and drop
+        // platform 0 and must leave it standing.
+        Assert.Equal(2, (int)Build.Get(boss, "collis"));
+        BiteToDeath(1500, 1500);
+        Engine.Run(11f);
+        Assert.True(platform, "platform 0 was destroyed by a collapse");
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void LastLevelHasTheArenaAndItsCamera()
     {
         TestHost.Start("30").Wait(0.2f);

@@ -39,7 +39,7 @@ public class HeliHard : MonoBehaviour
 		}
 		// The gun aims straight at the player, while the body below turns only around the vertical
 		// axis.
-		Gun.forward = myTransform.rotation * Gun.InverseTransformDirection(Dino.position - Gun.position);
+		Gun.forward = Gun.rotation * Gun.InverseTransformDirection(Dino.position - Gun.position);
 		Vector3 vector = myTransform.InverseTransformDirection(Dino.position - myTransform.position);
 		vector.y = 0f;
 		myTransform.forward = myTransform.rotation * vector;

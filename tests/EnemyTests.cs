@@ -165,13 +165,17 @@ public class EnemyTests
     public void GunshipTeslaAndRocketsAimAtTheDino()
     {
         Level();
-        Enemies.Spawn("HeliHard", Dino.position + new Vector3(0f, 5f, -15f));
+        Transform gun = Enemies.Spawn("HeliHard", Dino.position + new Vector3(0f, 5f, -15f)).transform.Find("Gun");
         ParticleSystem near = Enemies.Spawn("TeslaEmit", Dino.position + new Vector3(-15f, 0f, 0f)).GetComponentInChildren<ParticleSystem>(true);
         ParticleSystem far = Enemies.Spawn("TeslaEmit", Dino.position + new Vector3(-40f, 0f, 0f)).GetComponentInChildren<ParticleSystem>(true);
         GameObject battery = Enemies.Spawn("AimRocket", Dino.position + new Vector3(0f, 0f, 40f));
         ParticleSystem rocket = battery.transform.Find("Rocket").GetComponent<ParticleSystem>();
 
         Assert.True(Until(() => DinoController.DinoHP < AllValues.Health, 3f), "the gunship did not hurt the dino");
+        for (int frame = 0; frame < 2; frame++, Engine.Step())
+        {
+            Assert.True((gun.forward - (Dino.position - gun.position).normalized).magnitude < 0.05f, "the gunship's gun does not aim at the dino");
+        }
         Assert.True(near.gameObject.activeSelf);
         Assert.False(far.gameObject.activeSelf);
         Vector3 toDino = (Dino.position - near.transform.position).normalized;

@@ -99,9 +99,9 @@ public class BotShield : MonoBehaviour
     {
         MyAnim.Play("Attack");
         yield return new WaitForSeconds(MyAnim.GetClip("Attack").length / 1.8f);
-        // Damage lands only if the player is still in range when the hit frame comes, at clip
-        // length / 1.8.
-        if (distance < AttackDist)
+        // Damage lands only if the player is still in range and the bot alive when the hit frame
+        // comes, at clip length / 1.8.
+        if (distance < AttackDist && !dead)
         {
             DinoController.SetDamage(8);
         }

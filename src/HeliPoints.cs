@@ -75,7 +75,7 @@ public class HeliPoints : MonoBehaviour
 		Vector3 worldLookDirection = Dino.position - Helicopter.transform.position;
 		Vector3 localLookDirection = Helicopter.transform.InverseTransformDirection(worldLookDirection);
 		localLookDirection.y = 0f;
-		Helicopter.transform.forward = base.transform.rotation * localLookDirection;
+		Helicopter.transform.forward = Helicopter.transform.rotation * localLookDirection;
 		Helicopter.transform.position = PointToSpawn.transform.position + new Vector3(0f, 50f, 0f);
 		Flying = true;
 		yield return new WaitForSeconds(5f);

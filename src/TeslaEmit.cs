@@ -54,4 +54,9 @@ public class TeslaEmit : MonoBehaviour {
         yield return new WaitForSeconds(0.65f);
         isPlayingSound = false;
     }
+
+    private void OnDisable()
+    {
+        isPlayingSound = false;
+    }
 }

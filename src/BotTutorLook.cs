@@ -52,8 +52,9 @@ public class BotTutorLook : MonoBehaviour
                 Vector3 tPos = myTransform.InverseTransformDirection(Dino.position - myTransform.position);
                 tPos.y = 0;
                 myTransform.forward = transform.rotation * tPos;
-                // Death is checked only when very close: below 1.5 scaled, about 11.9 units.
-                if (distance < 1.5f)
+                // Death is checked at any distance; below 1.5 scaled (about 11.9 units) the bot
+                // doesn't attack.
+                if (distance < 1.5f || hp.health <= 0)
                 {
                     health = hp.health;
                     if (health <= 0)
@@ -114,11 +115,12 @@ public class BotTutorLook : MonoBehaviour
 
     /// <summary>
     /// Regen and score here are fixed and not scaled by Ratio, unlike the other bots. SoldierCount
-    /// isn't lowered here.
+    /// is lowered here, as Awake raised it.
     /// </summary>
     private void DeleteP()
     {
         Dino.GetComponent<DinoController>().EnemyList.Remove(transform);
+        Dino.GetComponent<DinoController>().SoldierCount--;
         Instantiate(DeadFX, myTransform.position + new Vector3(0, 2.6f, 0), Quaternion.identity);
         Destroy(gameObject,AnimModel.GetComponent<Animation>().GetClip("Death").length);
         DinoController.RegenHP(5);

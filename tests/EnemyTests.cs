@@ -81,17 +81,20 @@ public class EnemyTests
 
     /// <summary>
     /// Holds J (bite) until the score rises, following the target if one is given; the heal shows
-    /// in the frame the enemy dies.
+    /// in the frame the enemy dies. Returns the change of the soldier count in that frame.
     /// </summary>
-    private static void BiteToDeath(int minScore, int maxScore, Session session = null, Transform target = null)
+    private static int BiteToDeath(int minScore, int maxScore, Session session = null, Transform target = null)
     {
+        DinoController dino = Dino.GetComponent<DinoController>();
         int score = AllValues.CurrentScore;
         float hpBefore = DinoController.DinoHP;
+        int soldiers = dino.SoldierCount;
         Func<bool> died = () =>
         {
             if (AllValues.CurrentScore == score)
             {
                 hpBefore = DinoController.DinoHP;
+                soldiers = dino.SoldierCount;
                 return false;
             }
             return true;
@@ -104,6 +107,18 @@ public class EnemyTests
         {
             Assert.True(DinoController.DinoHP > hpBefore, "no heal on the kill");
         }
+        return dino.SoldierCount - soldiers;
+    }
+
+    /// <summary>Opens level 2 with a save whose dino has the largest size, so its bite reaches farther.</summary>
+    private static Session BigDino(int bite)
+    {
+        TestHost.Start("2");
+        PlayerPrefs.SetInt("DinoSizeValue", 10);
+        PlayerPrefs.SetInt("Attack1Value", bite);
+        Session session = TestHost.Restart("2");
+        session.Wait(0.2f);
+        return session;
     }
 
     [Theory]
@@ -121,7 +136,10 @@ public class EnemyTests
     public void EnemyWakesFiresAndDiesToBites(string kind, float fireDistance, float biteDistance, int minScore, int maxScore)
     {
         Level();
+        DinoController dino = Dino.GetComponent<DinoController>();
+        int soldiers = dino.SoldierCount;
         GameObject far = Enemies.Spawn(kind, Dino.position + new Vector3(70f, 0f, 0f));
+        int counted = dino.SoldierCount - soldiers;
         Vector3 farPosition = far.transform.position;
         GameObject enemy = null;
         if (fireDistance > 0f)
@@ -133,7 +151,7 @@ public class EnemyTests
         {
             enemy = Enemies.Spawn(kind, Dino.position + new Vector3(0f, 0f, -biteDistance));
         }
-        BiteToDeath(minScore, maxScore);
+        Assert.True(-counted == BiteToDeath(minScore, maxScore), kind + " did not take back at its death the soldier it counted");
         Assert.True(Until(() => !enemy, 6f), kind + " was not removed after its death");
         Assert.Equal(farPosition, far.transform.position);
         foreach (ParticleSystem ps in far.GetComponentsInChildren<ParticleSystem>(true))
@@ -147,13 +165,17 @@ public class EnemyTests
     public void GunshipTeslaAndRocketsAimAtTheDino()
     {
         Level();
-        Enemies.Spawn("HeliHard", Dino.position + new Vector3(0f, 5f, -15f));
+        Transform gun = Enemies.Spawn("HeliHard", Dino.position + new Vector3(0f, 5f, -15f)).transform.Find("Gun");
         ParticleSystem near = Enemies.Spawn("TeslaEmit", Dino.position + new Vector3(-15f, 0f, 0f)).GetComponentInChildren<ParticleSystem>(true);
         ParticleSystem far = Enemies.Spawn("TeslaEmit", Dino.position + new Vector3(-40f, 0f, 0f)).GetComponentInChildren<ParticleSystem>(true);
         GameObject battery = Enemies.Spawn("AimRocket", Dino.position + new Vector3(0f, 0f, 40f));
         ParticleSystem rocket = battery.transform.Find("Rocket").GetComponent<ParticleSystem>();
 
         Assert.True(Until(() => DinoController.DinoHP < AllValues.Health, 3f), "the gunship did not hurt the dino");
+        for (int frame = 0; frame < 2; frame++, Engine.Step())
+        {
+            Assert.True((gun.forward - (Dino.position - gun.position).normalized).magnitude < 0.05f, "the gunship's gun does not aim at the dino");
+        }
         Assert.True(near.gameObject.activeSelf);
         Assert.False(far.gameObject.activeSelf);
         Vector3 toDino = (Dino.position - near.transform.position).normalized;
@@ -165,6 +187,19 @@ public class EnemyTests
         Assert.True(aim.gameObject.activeSelf);
         Assert.InRange((aim.position - Dino.position).magnitude, 6f, 17f);
         Assert.Equal(new Vector3(aim.position.x, 20f, aim.position.z), rocket.transform.position);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void RangedBotsDieToABiteFromBeyondTheirCloseBand()
+    {
+        BigDino(3);
+        foreach (string kind in new[] { "BotLookAt", "BotTutorLook" })
+        {
+            GameObject bot = Enemies.Spawn(kind, Dino.position + new Vector3(0f, 0f, -13f));
+            BiteToDeath(5, 5);
+            Assert.True((bot.transform.position - Dino.position).magnitude > 12f);
+        }
         Assert.Empty(Engine.Errors);
     }
 
@@ -279,6 +314,25 @@ public class EnemyTests
         Assert.True(Until(() => platforms[1].transform.Find("Dust").gameObject.activeSelf, 2f));
         Assert.True(platforms[1].GetComponent<Animation>().IsPlaying("Down"));
         Assert.True(Until(() => !platforms[1], 8f), "the platform did not fall");
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void LastBossKilledFromPlatformZeroLeavesItStanding()
+    {
+        Session session = BigDino(1000);
+        BossLast boss = Enemies.Spawn("BossLast", Dino.position + new Vector3(0f, 0f, -4f)).GetComponentInChildren<BossLast>();
+        GameObject platform = ((GameObject[])Build.Get(boss, "Platforms"))[0];
+        float z = Dino.position.z;
+        session.Stick(0.01f, -1f);
+        Assert.True(Until(() => Dino.position.z < z - 9f, 4f));
+        session.Stick(0f, 0f);
+        // On platform 0 (collis 2) both collapses start as the boss dies; they raise and drop
+        // platform 0 and must leave it standing.
+        Assert.Equal(2, (int)Build.Get(boss, "collis"));
+        BiteToDeath(1500, 1500);
+        Engine.Run(11f);
+        Assert.True(platform, "platform 0 was destroyed by a collapse");
         Assert.Empty(Engine.Errors);
     }
 

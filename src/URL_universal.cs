@@ -6,10 +6,10 @@ public class URL_universal : MonoBehaviour
     [SerializeField] private string URI_iOS = string.Empty;
 
     /// <summary>
-    /// Always opens URI_Android, whatever the platform.
+    /// Opens URI_iOS on iOS devices and URI_Android elsewhere.
     /// </summary>
     public void OpenUri()
     {
-        Application.OpenURL(URI_Android);
+        Application.OpenURL(Application.platform == RuntimePlatform.IPhonePlayer ? URI_iOS : URI_Android);
     }
 }

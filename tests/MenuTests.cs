@@ -389,6 +389,8 @@ public class MenuTests
             });
             Assert.Contains("OpenURL: https://example.com/dino-arcade" + Environment.NewLine, opened);
             Assert.Contains("OpenURL: https://example.com/dino-arcade/android", opened);
+            Application.platform = RuntimePlatform.IPhonePlayer;
+            Assert.Contains("OpenURL: https://example.com/dino-arcade/ios", Printed(() => session.Click("RateBtn")));
 
             Assert.Null(GameObject.Find("TeddyScreamIMG"));
             Assert.True(session.Click("TeddyScream"));
@@ -399,6 +401,7 @@ public class MenuTests
         }
         finally
         {
+            Application.platform = RuntimePlatform.Android;
             Screen.dpi = 420f;
             Screen.width = Screen.displayWidth = 1080;
             Screen.height = Screen.displayHeight = 1920;

@@ -147,12 +147,21 @@ namespace UnityEngine
         Unknown
     }
 
+    public enum RuntimePlatform
+    {
+        Android,
+        IPhonePlayer
+    }
+
     public static class Application
     {
         private static string dataPath;
 
         public static string productName = "Dino Arcade";
         public static int targetFrameRate = -1;
+
+        /// <summary>Host setting: the device the game runs on.</summary>
+        public static RuntimePlatform platform = RuntimePlatform.Android;
 
         /// <summary>Host setting: NotReachable makes every web request fail.</summary>
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;

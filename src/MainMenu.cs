@@ -235,6 +235,7 @@ public class MainMenu : MonoBehaviour
     private void OnDestroy()
     {
         LeaderboardManager.instance.onNameUpdated -= OnNameSet;
+        LeaderboardManager.instance.onError -= OnError;
         LeaderboardManager.instance.onLeaderboardUpdated -= UpdateLeaderboard;
     }
 

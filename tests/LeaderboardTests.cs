@@ -127,6 +127,9 @@ public class LeaderboardTests : IClassFixture<ScoreServer>
         Assert.Equal("Menu", session.Screen()["scene"]);
         Assert.Equal("1) Rex - 50\n2) Bob - 40\n3) Cid - 30\nYour score: 50", TestHost.Find<Text>("LeaderboardText").text);
         Assert.Contains("{\"user\":\"Rex\",\"score\":50}", server.Ask("action=get&game=" + Game + "&section=arena"));
+        // Only the menu now open hears the manager's errors, not the one destroyed by the level.
+        Delegate onError = (Delegate)typeof(LeaderboardManager).GetField("onError", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(LeaderboardManager.instance);
+        Assert.Equal(new object[] { UnityEngine.Object.FindObjectOfType<MainMenu>() }, Array.ConvertAll(onError.GetInvocationList(), d => d.Target));
         Assert.Empty(Engine.Errors);
     }
 

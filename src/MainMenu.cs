@@ -20,6 +20,7 @@ public class MainMenu : MonoBehaviour
     public int LangNumber;
     bool LevelMenu;
     bool CustomizeMenu;
+    bool EscapeDown;
     public float MyTimerSlerp;
 
     [SerializeField] private GameObject[] LevelsBtns;
@@ -317,6 +318,7 @@ public class MainMenu : MonoBehaviour
         }
 
         LevelMenu = true;
+        CustomizeMenu = false;
 
         BackToMenuBtn.SetActive(true);
         FromPlayMenu = false;
@@ -580,6 +582,15 @@ public class MainMenu : MonoBehaviour
 
     }
 
+    /// <summary>
+    /// A key press lasts one frame, which may have no physics step, so it is kept for the next
+    /// FixedUpdate.
+    /// </summary>
+    private void Update()
+    {
+        EscapeDown |= Input.GetKeyDown(KeyCode.Escape);
+    }
+
     private void FixedUpdate()
     {
         // Until 0.92 s of FixedUpdate time has passed since a menu change, the camera only glides.
@@ -590,7 +601,7 @@ public class MainMenu : MonoBehaviour
         }
         else
         {
-            if (Input.GetKeyDown(KeyCode.Escape))
+            if (EscapeDown)
             {
 
                 MainMenuButton();
@@ -609,6 +620,7 @@ public class MainMenu : MonoBehaviour
                 RotateDino();
             }
         }
+        EscapeDown = false;
 
     }
 
@@ -648,6 +660,7 @@ public class MainMenu : MonoBehaviour
             // The magnitude of a normalized vector is 1, or 0 for a zero vector. A release after
             // no movement therefore gives no glide.
             IEsec = 1f * touchDeltaPosition.normalized.magnitude;
+            StopAllCoroutines();
             StartCoroutine(IETouchZone(touchDeltaPercentage));
             
             for (int i = 0; i < LevelsBtns.Length; i++)

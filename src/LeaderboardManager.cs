@@ -432,6 +432,11 @@ public class LeaderboardManager : MonoBehaviour
                         json = json.Substring(startIndex);
                         HandleServerResponce(json, action, section);
                     }
+                    else if (action == "set" && PlayerPrefs.HasKey("unsubmitted") && GetUnsubmitted() == section + "%" + www.url)
+                    {
+                        // A retry got through: the copy kept for the next session is not needed.
+                        PlayerPrefs.DeleteKey("unsubmitted");
+                    }
                 }
             }
         }

@@ -47,15 +47,24 @@ public class EnemyTests
         }
     }
 
-    /// <summary>Opens a level with a save whose health and bite keep the dino alive through a boss fight.</summary>
-    private static Session StrongDino(string level)
+    /// <summary>Opens a level again, as a restart would, after the given save is written.</summary>
+    private static Session Reopen(string level, Action save)
     {
         TestHost.Start(level);
-        PlayerPrefs.SetFloat("Health", 1e7f);
-        PlayerPrefs.SetInt("Attack1Value", 1000);
+        save();
         Session session = TestHost.Restart(level);
         session.Wait(0.2f);
         return session;
+    }
+
+    /// <summary>Opens a level with a save whose health and bite keep the dino alive through a boss fight.</summary>
+    private static Session StrongDino(string level)
+    {
+        return Reopen(level, () =>
+        {
+            PlayerPrefs.SetFloat("Health", 1e7f);
+            PlayerPrefs.SetInt("Attack1Value", 1000);
+        });
     }
 
     /// <summary>Steers the stick towards the target while it is farther than keep, until the condition holds.</summary>
@@ -113,12 +122,11 @@ public class EnemyTests
     /// <summary>Opens level 2 with a save whose dino has the largest size, so its bite reaches farther.</summary>
     private static Session BigDino(int bite)
     {
-        TestHost.Start("2");
-        PlayerPrefs.SetInt("DinoSizeValue", 10);
-        PlayerPrefs.SetInt("Attack1Value", bite);
-        Session session = TestHost.Restart("2");
-        session.Wait(0.2f);
-        return session;
+        return Reopen("2", () =>
+        {
+            PlayerPrefs.SetInt("DinoSizeValue", 10);
+            PlayerPrefs.SetInt("Attack1Value", bite);
+        });
     }
 
     [Theory]

@@ -57,9 +57,9 @@ public class AimRocket : MonoBehaviour
     private void AimSpawn()
     {
         // The angle is one of 100 even steps around the circle; the distance is 6 to MaxDistance.
-        float f = (float)Random.Range(0, 100) * 3.14159274f * 2f / 100f;
-        float num = Random.Range(6f, this.MaxDistance);
-        Vector3 a = new Vector3(Mathf.Cos(f), 0f, Mathf.Sin(f)) * num;
+        float angle = Random.Range(0, 100) * Mathf.PI * 2f / 100f;
+        float distance = Random.Range(6f, this.MaxDistance);
+        Vector3 offset = new Vector3(Mathf.Cos(angle), 0f, Mathf.Sin(angle)) * distance;
         // With index 0 or 1 and RockesCount at least 1 this is never positive, so no marker is
         // switched off here.
         if (this.i - this.RockesCount - 1 > 0)
@@ -68,7 +68,7 @@ public class AimRocket : MonoBehaviour
         }
 
         this.Aims[this.i].gameObject.SetActive(true);
-        this.Aims[this.i].position = this.Dino.position + a;
+        this.Aims[this.i].position = this.Dino.position + offset;
         // The rocket starts at height Heigh straight above the marker.
         this.Rocket.transform.position =
             new Vector3(this.Aims[this.i].position.x, this.Heigh, this.Aims[this.i].position.z);

@@ -54,10 +54,10 @@ public class BMP : MonoBehaviour
             // sqrMagnitude is compared, so 2200 is a range of about 47 units.
             if (this.distance < 2200f)
             {
-                Vector3 vector = this.AnimModel.InverseTransformDirection(this.Dino.position - this.AnimModel.position);
+                Vector3 toDino = this.AnimModel.InverseTransformDirection(this.Dino.position - this.AnimModel.position);
                 // The aim direction in model space is rotated back to world space, which gives the
                 // world direction to the Dino.
-                this.AnimModel.forward = this.AnimModel.rotation * vector;
+                this.AnimModel.forward = this.AnimModel.rotation * toDino;
                 if (this.hp.health <= 0f)
                 {
                     this.DeleteP();

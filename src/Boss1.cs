@@ -87,7 +87,7 @@ public class Boss1 : MonoBehaviour
                 }
                 if (this.StateTimer > 5f)
                 {
-                    this.dSector = (float)Random.Range(0, 12);
+                    this.dSector = Random.Range(0, 12);
                     this.animnum = Random.Range(1, 3);
                     this.StateTimer = 0f;
                     this.State++;
@@ -133,9 +133,9 @@ public class Boss1 : MonoBehaviour
                             if (!this.action)
                             {
                                 this.action = true;
-                                Vector3 vector = this.myTransform.InverseTransformDirection(this.Dino.position - this.myTransform.position);
-                                vector.y = 0f;
-                                this.myTransform.forward = base.transform.rotation * vector;
+                                Vector3 toDino = this.myTransform.InverseTransformDirection(this.Dino.position - this.myTransform.position);
+                                toDino.y = 0f;
+                                this.myTransform.forward = base.transform.rotation * toDino;
                             }
                             this.Rockets.Stop();
                             if (!this.isPlayingSound)
@@ -191,12 +191,12 @@ public class Boss1 : MonoBehaviour
 
     private void LookOnDino()
     {
-        Vector3 vector = this.Dino.position - base.transform.position;
-        vector.y = 0f;
+        Vector3 toDino = this.Dino.position - base.transform.position;
+        toDino.y = 0f;
         // LookRotation of a zero vector is skipped, which happens when the Dino is straight above.
-        if (vector != Vector3.zero)
+        if (toDino != Vector3.zero)
         {
-            base.transform.rotation = Quaternion.Slerp(base.transform.rotation, Quaternion.LookRotation(vector), Time.deltaTime * 3f);
+            base.transform.rotation = Quaternion.Slerp(base.transform.rotation, Quaternion.LookRotation(toDino), Time.deltaTime * 3f);
         }
     }
 

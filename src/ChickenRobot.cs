@@ -119,11 +119,11 @@ public class ChickenRobot : MonoBehaviour
 
 	private void LookOnDino()
 	{
-		Vector3 vector = Dino.position - base.transform.position;
-		vector.y = 0f;
-		if (vector != Vector3.zero)
+		Vector3 toDino = Dino.position - base.transform.position;
+		toDino.y = 0f;
+		if (toDino != Vector3.zero)
 		{
-			base.transform.rotation = Quaternion.Slerp(base.transform.rotation, Quaternion.LookRotation(vector), Time.deltaTime * 3f);
+			base.transform.rotation = Quaternion.Slerp(base.transform.rotation, Quaternion.LookRotation(toDino), Time.deltaTime * 3f);
 		}
 	}
 
@@ -143,14 +143,14 @@ public class ChickenRobot : MonoBehaviour
 	{
 		dead = true;
 		UnityEngine.Object.Destroy(myTransform.GetComponent<Collider>());
-		DinoController component = Dino.GetComponent<DinoController>();
-		component.EnemyList.Remove(base.transform);
+		DinoController dinoController = Dino.GetComponent<DinoController>();
+		dinoController.EnemyList.Remove(base.transform);
 		DeadFX.Play();
 		// The object stays alive for the length of the death clip so that the Death animation in
 		// Update can finish.
 		UnityEngine.Object.Destroy(base.gameObject, MyAnim.GetClip("Death").length);
 		DinoController.RegenHPRobot(RegenValue);
-		component.SoldierCount--;
+		dinoController.SoldierCount--;
 		AllValues.CurrentScore += ObScore * DinoController.Ratio;
 		AllValues.TotalScore += ObScore * DinoController.Ratio;
 	}

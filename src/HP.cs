@@ -43,7 +43,7 @@ public class HP : MonoBehaviour
 	private void Start()
 	{
 		ObScore *= DinoController.Ratio;
-		health *= (float)DinoController.Ratio;
+		health *= DinoController.Ratio;
 		healthConst = health;
 	}
 
@@ -57,11 +57,11 @@ public class HP : MonoBehaviour
 		if (DestroyModel != null)
 		{
 			Object.Destroy(GeneralModel);
-			GameObject gameObject = Object.Instantiate(DestroyModel, base.transform.position, Quaternion.Euler(_90, base.transform.rotation.eulerAngles.y, 0f));
-			gameObject.transform.parent = base.transform;
-			if (gameObject.transform.GetComponent<Animation>()["HouseDestroy1"] != null)
+			GameObject ruin = Object.Instantiate(DestroyModel, base.transform.position, Quaternion.Euler(_90, base.transform.rotation.eulerAngles.y, 0f));
+			ruin.transform.parent = base.transform;
+			if (ruin.transform.GetComponent<Animation>()["HouseDestroy1"] != null)
 			{
-				gameObject.transform.GetComponent<Animation>()["HouseDestroy1"].speed = 0.4f;
+				ruin.transform.GetComponent<Animation>()["HouseDestroy1"].speed = 0.4f;
 			}
 			// Swapping in the destroyed model adds 2 seconds before the object is removed, so its
 			// animation can play.
@@ -71,10 +71,9 @@ public class HP : MonoBehaviour
 		{
 			Object.Destroy(base.transform.Find("HouseShadow").gameObject);
 		}
-		Collider[] components = GetComponents<Collider>();
-		foreach (Collider obj in components)
+		foreach (Collider collider in GetComponents<Collider>())
 		{
-			Object.Destroy(obj);
+			Object.Destroy(collider);
 		}
 		if (isPter)
 		{

@@ -17,13 +17,13 @@ public class HatSpawn : MonoBehaviour
 		// figures pick from index 6 to the end.
 		if (!male)
 		{
-			GameObject gameObject = Object.Instantiate(Hats[Random.Range(0, 11)], Head.position, base.transform.rotation) as GameObject;
-			gameObject.transform.parent = Head.transform;
+			GameObject hat = Object.Instantiate(Hats[Random.Range(0, 11)], Head.position, base.transform.rotation) as GameObject;
+			hat.transform.parent = Head.transform;
 		}
 		else
 		{
-			GameObject gameObject2 = Object.Instantiate(Hats[Random.Range(6, Hats.Length)], Head.position, base.transform.rotation) as GameObject;
-			gameObject2.transform.parent = Head.transform;
+			GameObject hat = Object.Instantiate(Hats[Random.Range(6, Hats.Length)], Head.position, base.transform.rotation) as GameObject;
+			hat.transform.parent = Head.transform;
 		}
 		// Only this component is removed once the hat is placed; the character stays.
 		Object.Destroy(this);

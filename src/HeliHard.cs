@@ -40,15 +40,15 @@ public class HeliHard : MonoBehaviour
 		// The gun aims straight at the player, while the body below turns only around the vertical
 		// axis.
 		Gun.forward = Gun.rotation * Gun.InverseTransformDirection(Dino.position - Gun.position);
-		Vector3 vector = myTransform.InverseTransformDirection(Dino.position - myTransform.position);
-		vector.y = 0f;
-		myTransform.forward = myTransform.rotation * vector;
+		Vector3 toDino = myTransform.InverseTransformDirection(Dino.position - myTransform.position);
+		toDino.y = 0f;
+		myTransform.forward = myTransform.rotation * toDino;
 		// The helicopter fires at about 48 units (2310 squared), one shot every quarter second.
 		if (distance < 2310f && !action)
 		{
 			MyAnim.Play("Attack");
 			TempAttackTime += Time.deltaTime;
-			if ((double)TempAttackTime > 0.25)
+			if (TempAttackTime > 0.25)
 			{
 				SoundManager.Play(4);
 				TempAttackTime = 0f;

@@ -63,13 +63,12 @@ public class HeliPoints : MonoBehaviour
 		DirtHeliFX.SetActive(true);
 		DirtHeliFX.transform.position = Dino.position;
 		SoundManager.PlayOther(1);
-		Transform[] array = Points;
 		// Picks the child point closest to the player, starting from the first child.
-		foreach (Transform transform in array)
+		foreach (Transform point in Points)
 		{
-			if (Vector3.Distance(PointToSpawn.transform.position, Dino.position) > Vector3.Distance(transform.transform.position, Dino.position))
+			if (Vector3.Distance(PointToSpawn.transform.position, Dino.position) > Vector3.Distance(point.position, Dino.position))
 			{
-				PointToSpawn = transform;
+				PointToSpawn = point;
 			}
 		}
 		Vector3 worldLookDirection = Dino.position - Helicopter.transform.position;
@@ -81,10 +80,10 @@ public class HeliPoints : MonoBehaviour
 		yield return new WaitForSeconds(5f);
 		for (int i = 0; i < countBots; i++)
 		{
-			int num = Random.Range(0, Bots.Length);
-			if (Bots[num] != null)
+			int bot = Random.Range(0, Bots.Length);
+			if (Bots[bot] != null)
 			{
-				Object.Instantiate(Bots[num], PointToSpawn.position + Vector3.forward * Random.Range(-6, 6), base.transform.rotation);
+				Object.Instantiate(Bots[bot], PointToSpawn.position + Vector3.forward * Random.Range(-6, 6), base.transform.rotation);
 			}
 		}
 		// The point is lifted by 50 here and lowered again at the end, so the two offsets must

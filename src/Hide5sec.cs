@@ -36,8 +36,8 @@ public class Hide5sec : MonoBehaviour
 		}
 		UnityEngine.Object.Destroy(GetComponent<Collider>());
 		UnityEngine.Object.Destroy(base.gameObject, HideTime);
-		int num = Random.Range(1, 3) * DinoController.Ratio;
-		AllValues.CurrentScore += num;
-		AllValues.TotalScore += num;
+		int score = Random.Range(1, 3) * DinoController.Ratio;
+		AllValues.CurrentScore += score;
+		AllValues.TotalScore += score;
 	}
 }

@@ -78,7 +78,7 @@ public class HoverTank : MonoBehaviour
 			// Velocity is almost zeroed so the tank holds its position while it fires.
 			MyRigB.velocity = MyRigB.velocity.normalized * 0.01f;
 			TempAttackTime += Time.deltaTime;
-			if ((double)TempAttackTime > 0.25)
+			if (TempAttackTime > 0.25)
 			{
 				SoundManager.Play(4);
 				TempAttackTime = 0f;
@@ -99,11 +99,11 @@ public class HoverTank : MonoBehaviour
 		dead = true;
 		DeadFX.Play();
 		UnityEngine.Object.Destroy(myTransform.GetComponent<Collider>());
-		DinoController component = Dino.GetComponent<DinoController>();
-		component.EnemyList.Remove(base.transform);
+		DinoController dinoController = Dino.GetComponent<DinoController>();
+		dinoController.EnemyList.Remove(base.transform);
 		UnityEngine.Object.Destroy(base.gameObject, 2f);
 		DinoController.RegenHPRobot(RegenValue);
-		component.SoldierCount--;
+		dinoController.SoldierCount--;
 		AllValues.CurrentScore += ObScore * DinoController.Ratio;
 		AllValues.TotalScore += ObScore * DinoController.Ratio;
 	}

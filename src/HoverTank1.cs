@@ -80,10 +80,9 @@ public class HoverTank1 : MonoBehaviour
 				dead = true;
 				DeleteP();
 			}
-			Vector3 vector = Dino.position - myTransform.position;
-			Vector3 vector2 = myTransform.InverseTransformDirection(vector);
-			vector2.y = 0f;
-			myTransform.forward = base.transform.rotation * vector2;
+			Vector3 toDino = myTransform.InverseTransformDirection(Dino.position - myTransform.position);
+			toDino.y = 0f;
+			myTransform.forward = base.transform.rotation * toDino;
 			// Bands: below 13 the tank backs away, between 18 and 60 it closes in, and between 13
 			// and 18 it only strafes.
 			if (distance < 13f)
@@ -155,9 +154,9 @@ public class HoverTank1 : MonoBehaviour
 		DinoController.RegenHPRobot(10f);
 		// Random score from 20 to 34 times Ratio; the heal amount of 10 is fixed and RegenValue is
 		// not used here.
-		int num = Random.Range(20, 35);
-		AllValues.CurrentScore += num * DinoController.Ratio;
-		AllValues.TotalScore += num * DinoController.Ratio;
+		int score = Random.Range(20, 35);
+		AllValues.CurrentScore += score * DinoController.Ratio;
+		AllValues.TotalScore += score * DinoController.Ratio;
 		Dino.GetComponent<DinoController>().SoldierCount--;
 	}
 }

@@ -102,16 +102,16 @@ public class Inhabitant : MonoBehaviour
 	{
 		dead = true;
 		UnityEngine.Object.Destroy(myTransform.GetComponent<Collider>());
-		DinoController component = Dino.GetComponent<DinoController>();
-		component.EnemyList.Remove(base.transform);
+		DinoController dinoController = Dino.GetComponent<DinoController>();
+		dinoController.EnemyList.Remove(base.transform);
 		UnityEngine.Object.Instantiate(DeadFX, myTransform.position + new Vector3(0f, 2.6f, 0f), Quaternion.identity);
 		UnityEngine.Object.Destroy(GetComponent<Collider>());
 		UnityEngine.Object.Destroy(base.gameObject, MyAnim.GetClip("Death").length);
 		// Score is 1 to 4 times Ratio, and the heal uses RegenHP with 8 to 14, not RegenHPRobot.
-		int num = Random.Range(1, 5) * DinoController.Ratio;
+		int score = Random.Range(1, 5) * DinoController.Ratio;
 		DinoController.RegenHP(Random.Range(8, 15));
-		AllValues.CurrentScore += num;
-		AllValues.TotalScore += num;
+		AllValues.CurrentScore += score;
+		AllValues.TotalScore += score;
 	}
 
 	private void Activate()

@@ -81,12 +81,12 @@ public class LaserRobot : MonoBehaviour
 		dead = true;
 		Lasers.SetActive(false);
 		UnityEngine.Object.Destroy(myTransform.GetComponent<Collider>());
-		DinoController component = Dino.GetComponent<DinoController>();
-		component.EnemyList.Remove(base.transform);
+		DinoController dinoController = Dino.GetComponent<DinoController>();
+		dinoController.EnemyList.Remove(base.transform);
 		DeadFX.Play();
 		UnityEngine.Object.Destroy(base.gameObject, MyAnim.GetClip("Death").length);
 		DinoController.RegenHPRobot(RegenValue);
-		component.SoldierCount--;
+		dinoController.SoldierCount--;
 		AllValues.CurrentScore += ObScore * DinoController.Ratio;
 		AllValues.TotalScore += ObScore * DinoController.Ratio;
 	}

@@ -8,6 +8,8 @@ namespace UnityEngine
     /// </summary>
     public static class Mathf
     {
+        public const float PI = (float)Math.PI;
+
         public static float Abs(float f)
         {
             return Math.Abs(f);

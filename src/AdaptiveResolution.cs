@@ -26,8 +26,8 @@ public class AdaptiveResolution : MonoBehaviour
         {
             // At 580 dpi the scale is 0.5, so 1440x2960 becomes 720x1480.
             float d = SetDPI / dpi;
-            Screen.SetResolution(((int)Mathf.Round((float)Screen.currentResolution.width * d)),
-            (int)Mathf.Round((float)Screen.currentResolution.height * d), true);
+            Screen.SetResolution((int)Mathf.Round(Screen.currentResolution.width * d),
+            (int)Mathf.Round(Screen.currentResolution.height * d), true);
         }
     }
 }

@@ -35,7 +35,7 @@ public class AllValues : MonoBehaviour
     /// </summary>
     public static int GetRatio(int i)
     {
-        return (int)((float)i * (float)i * 0.3f + 1);
+        return (int)((float)i * i * 0.3f + 1);
     }
 
     /// <summary>
@@ -59,9 +59,9 @@ public class AllValues : MonoBehaviour
 
 	void Awake ()
     {
-        for (int i = 0; i < 34; i++)
+        for (int i = 0; i < TotalRatio.Length; i++)
         {
-			TotalRatio[i] = (int)((float)i*(float)i*0.3f + 1);
+			TotalRatio[i] = (int)((float)i*i*0.3f + 1);
 		}
 		
         CurrentScore = 0;

@@ -261,7 +261,7 @@ public class LeaderboardManager : MonoBehaviour
         // The game name is the product name lowercased with spaces as underscores, e.g. "Dino Run"
         // becomes "dino_run". Empty optional fields are left out of the query.
         string str = "action=" + action + "&game=" + Application.productName.ToLower().Replace(' ', '_') + "&section=" + section + (string.IsNullOrEmpty(deviceId) ? string.Empty : "&deviceId=" + deviceId) + (string.IsNullOrEmpty(score) ? string.Empty : "&score=" + score) + (string.IsNullOrEmpty(quantity) ? string.Empty : "&q=" + quantity);
-        str = "http://highscores.example/highscore.php?request=" + crypto.EncryptString(str, PASSW);
+        str = URI_SERVICE + "?request=" + crypto.EncryptString(str, PASSW);
         WWW www = new WWW(str);
         StartCoroutine(WaitForWWW(www, section, action));
     }

@@ -98,7 +98,7 @@ public class MainMenu : MonoBehaviour
         }
         else
         {
-            for (int i = 0; i < 30; i++)
+            for (int i = 0; i < LvlStars.Length; i++)
             {
                 LvlStars[i] = 0;
             }

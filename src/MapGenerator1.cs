@@ -62,7 +62,7 @@ public class MapGenerator1 : MonoBehaviour
 				GameObject bl = Instantiate (
 					Startblock[Random.Range(0, Startblock.Length)], 
 					new Vector3(i*100, 0.2f, j*100), 
-					Quaternion.Euler(new Vector3(0, rots[Random.Range(0, rots.Length)]))) as GameObject;
+					Quaternion.Euler(new Vector3(0, rots[Random.Range(0, rots.Length)])));
 				StaticBatchingUtility.Combine (bl);
 				bl.transform.parent = gameObject.transform;
 			}
@@ -205,7 +205,7 @@ public class MapGenerator1 : MonoBehaviour
 				ob = Instantiate (
 				block[Random.Range(0,block.Length)], 
 				new Vector3(SpawnX, 0.2f, SpawnY), 
-				Quaternion.Euler(new Vector3(0, rots[Random.Range(0,rots.Length)]))) as GameObject;
+				Quaternion.Euler(new Vector3(0, rots[Random.Range(0,rots.Length)])));
 			}
 			
 			yield return new WaitForSeconds(0.1f);
@@ -216,7 +216,7 @@ public class MapGenerator1 : MonoBehaviour
 				ob1 = Instantiate (
 				block[Random.Range(0,block.Length)], 
 				new Vector3(SpawnX1, 0.2f, SpawnY1), 
-				Quaternion.Euler(new Vector3(0, rots[Random.Range(0,rots.Length)]))) as GameObject;
+				Quaternion.Euler(new Vector3(0, rots[Random.Range(0,rots.Length)])));
 				
 
 			}
@@ -229,7 +229,7 @@ public class MapGenerator1 : MonoBehaviour
 				ob2 = Instantiate (
 				block[Random.Range(0,block.Length)], 
 				new Vector3(SpawnX2, 0.2f, SpawnY2), 
-				Quaternion.Euler(new Vector3(0, rots[Random.Range(0,rots.Length)]))) as GameObject;
+				Quaternion.Euler(new Vector3(0, rots[Random.Range(0,rots.Length)])));
 				
 
 			}

@@ -145,11 +145,11 @@ public class PterController : MonoBehaviour
         
         this.joy = GameObject.Find("CNJoystick").transform.Find("Stick");
 
-// Scene names must be plain integers; the level index is the name minus one, so scene "1" maps to
-// index 0. A non-numeric name throws here.
-int temp = int.Parse(SceneManager.GetActiveScene().name) - 1;
+        // Scene names must be plain integers; the level index is the name minus one, so scene "1"
+        // maps to index 0. A non-numeric name throws here.
+        int LevelNum = int.Parse(SceneManager.GetActiveScene().name) - 1;
 
-PterController.Ratio = AllValues.GetRatio(temp);
+        PterController.Ratio = AllValues.GetRatio(LevelNum);
     }
 
     private void Start()
@@ -166,8 +166,7 @@ PterController.Ratio = AllValues.GetRatio(temp);
         this.MainCamera.transform.position = this.MoveOBJ.transform.position;
         
         this.trailrend = base.gameObject.GetComponentsInChildren<TrailRenderer>();
-        TrailRenderer[] trailRend = this.trailrend;
-        foreach (TrailRenderer trailRenderer in trailRend)
+        foreach (TrailRenderer trailRenderer in this.trailrend)
         {
             trailRenderer.enabled = true;
         }
@@ -290,8 +289,7 @@ PterController.Ratio = AllValues.GetRatio(temp);
 
         Monet.angle = UnityEngine.Time.time * 180f;
         
-        int realSc = AllValues.CurrentScore;
-        this.tempScpre = realSc;
+        this.tempScpre = AllValues.CurrentScore;
         // The displayed score counts up by Ratio per frame until it reaches the real score, and
         // jumps straight down if the real score drops.
         if (this.intScoreLabel < this.tempScpre)

@@ -414,7 +414,7 @@ public class BossLast : MonoBehaviour
     /// Setting State to 4 puts the boss into cooldown or rockets while the collapse runs. Platform
     /// 0 rises at once and drops again once the sequence ends.
     /// </summary>
-    private IEnumerator DestroyPlatform(int num)
+    private IEnumerator DestroyPlatform(int platformCollis)
     {
         State = 4;
         deadPlatforms[0] = false;
@@ -434,25 +434,25 @@ public class BossLast : MonoBehaviour
         // Only collis values above 2 map to a platform that collapses; 2 is platform 0, which
         // this routine raises and drops itself. The object is destroyed after 8 seconds, so it is
         // still there during the 7-second wait.
-        if (num - 2 > 0)
+        if (platformCollis - 2 > 0)
         {
-            Platforms[num - 2].transform.Find("Dust").gameObject.SetActive(true);
-            Platforms[num - 2].GetComponent<Animation>()["Down"].speed = 0.5f;
-            Destroy(Platforms[num - 2], 8);
-            Platforms[num - 2].GetComponent<Animation>().Play("Down");
+            Platforms[platformCollis - 2].transform.Find("Dust").gameObject.SetActive(true);
+            Platforms[platformCollis - 2].GetComponent<Animation>()["Down"].speed = 0.5f;
+            Destroy(Platforms[platformCollis - 2], 8);
+            Platforms[platformCollis - 2].GetComponent<Animation>().Play("Down");
 
             yield return new WaitForSeconds(7f);
 
-            BurstPlatforms[num - 2].SetActive(true);
+            BurstPlatforms[platformCollis - 2].SetActive(true);
 
             SoundManager.Play(4);
 
             // Set only after the sink finishes, so the player dies only after that point.
-            deadPlatforms[num - 2] = true;
+            deadPlatforms[platformCollis - 2] = true;
 
             yield return wait1s;
 
-            BurstPlatforms[num - 2].SetActive(false);
+            BurstPlatforms[platformCollis - 2].SetActive(false);
         }
 
         yield return wait2s;
@@ -471,18 +471,18 @@ public class BossLast : MonoBehaviour
     }
 
     /// <summary>
-    /// collis 2 looks at the previous platform instead. Values from 3 up map to LookPlatforms[num -
-    /// 3]; below 3 the boss doesn't turn.
+    /// collis 2 looks at the previous platform instead. Values from 3 up map to
+    /// LookPlatforms[platformCollis - 3]; below 3 the boss doesn't turn.
     /// </summary>
-    private void LookOnPlatform(int num)
+    private void LookOnPlatform(int platformCollis)
     {
-        if (num == 2)
+        if (platformCollis == 2)
         {
-            num = PrevCollis;
+            platformCollis = PrevCollis;
         }
-        if (num -3>= 0)
+        if (platformCollis -3>= 0)
         {
-            Vector3 tPos = LookPlatforms[num - 3].transform.position - MyModel.transform.position;
+            Vector3 tPos = LookPlatforms[platformCollis - 3].transform.position - MyModel.transform.position;
             tPos.y = 0;
             // LookRotation of a zero vector isn't valid, so it is skipped. The negated direction
             // means the model faces away along its forward axis.

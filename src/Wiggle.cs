@@ -14,7 +14,7 @@ public class Wiggle : MonoBehaviour
 
     private float Timer;
 
-    private bool EN = true;
+    private bool ReadyForTarget = true;
 
     private void Awake()
     {
@@ -25,13 +25,13 @@ public class Wiggle : MonoBehaviour
 
     private IEnumerator LoopRotation()
     {
-        // EN blocks new targets until the Timer wait ends, so each target is held for 2 to 2.8 s.
-        this.EN = false;
+        // No new target is picked until the Timer wait ends, so each target is held for 2 to 2.8 s.
+        this.ReadyForTarget = false;
         this.RotTo = Quaternion.Euler(this.StartRot.eulerAngles.x - Random.Range(-30, 30),
             this.StartRot.eulerAngles.y - Random.Range(-25, 25),
             this.StartRot.eulerAngles.z - Random.Range(-30, 30));
         yield return new WaitForSeconds(this.Timer);
-        this.EN = true;
+        this.ReadyForTarget = true;
     }
 
     private void Update()
@@ -40,7 +40,7 @@ public class Wiggle : MonoBehaviour
         // before the next target.
         this.myTransform.rotation =
             Quaternion.RotateTowards(this.myTransform.transform.rotation, this.RotTo, Time.deltaTime * 8f);
-        if (this.EN)
+        if (this.ReadyForTarget)
         {
             base.StartCoroutine(this.LoopRotation());
         }

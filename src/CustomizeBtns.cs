@@ -52,14 +52,13 @@ public class CustomizeBtns : MonoBehaviour
             }
         }
         audioS = transform.GetComponent <AudioSource>();
-        // This is a local float, separate from the static Ratio, and it scales the scroll
-        // background by the screen's aspect ratio. A 16:9 screen gives 1.778, then 0.778²/1.528 +
-        // 0.9 ≈ 1.30.
-        float Ratio = ((float)Screen.width / (float)Screen.height);
-        Ratio = ((Ratio - 1) * (Ratio - 1)) / (Ratio - 0.25f) + 0.9f;
+        // The scroll background is scaled by the screen's aspect ratio. A 16:9 screen gives 1.778,
+        // then 0.778²/1.528 + 0.9 ≈ 1.30.
+        float bgScale = ((float)Screen.width / (float)Screen.height);
+        bgScale = ((bgScale - 1) * (bgScale - 1)) / (bgScale - 0.25f) + 0.9f;
 
         Transform Scroolbg = transform.Find("SkilsList").transform.Find("ScrolBG").transform;
-        Scroolbg.transform.localScale = new Vector2(Ratio, Ratio);
+        Scroolbg.transform.localScale = new Vector2(bgScale, bgScale);
 		DinoMenu = GameObject.Find("DinoMenu").transform;
         MoneyPS = GameObject.Find("MoneyPS").GetComponent<ParticleSystem>();
         RefreshPref();
@@ -106,14 +105,14 @@ public class CustomizeBtns : MonoBehaviour
 		// as maxed.
 		CostsInt[5] = (int)((Ratio)* Mathf.Pow(DinoSizeValue, 3.2f));
 
-		int i = 0;
+		int maxedCount = 0;
 
         for (int j = 0; j < Sliders.Length; j++)
         {
             // A stat button is disabled when its price is unaffordable or the stat is maxed.
             // CountUpgades counts how many of the first five stats can be bought, and the size
-            // button is settled after this loop. i counts the maxed stats; index 5 never counts,
-            // because its cost equals itself.
+            // button is settled after this loop. maxedCount counts the maxed stats; index 5 never
+            // counts, because its cost equals itself.
             if (CostsInt[j] > TotalScore || CostsInt[j] > CostsInt[5])
             {
                 Sliders[j].transform.parent.GetComponent<Button>().interactable = false;
@@ -128,7 +127,7 @@ public class CustomizeBtns : MonoBehaviour
 
             if (CostsInt[j] > CostsInt[5])
             {
-                i++;
+                maxedCount++;
             }
         }
 		
@@ -154,14 +153,14 @@ public class CustomizeBtns : MonoBehaviour
 
     // Size can be bought only when all five other stats are maxed, it is affordable and the size
     // is below 10. Otherwise its label reads MAX unless all five are maxed.
-    if(DinoSizeValue < 10 && CostsInt[5] <= TotalScore && i == 5)
+    if(DinoSizeValue < 10 && CostsInt[5] <= TotalScore && maxedCount == 5)
     {
       Sliders[5].transform.parent.GetComponent<Button>().interactable = true;
     }
     else
     {
       Sliders[5].transform.parent.GetComponent<Button>().interactable = false;
-      if(i < 5)
+      if(maxedCount < 5)
       {
         CostsL[5].text = "MAX";
       }

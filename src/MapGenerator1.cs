@@ -170,7 +170,7 @@ public class MapGenerator1 : MonoBehaviour
         }
 
 		// End2 is raised only after SpawnCor has created all three tiles, and End1 stays false
-		// until WaitAndPrint finishes, so this runs once per cycle. The 0.05 s timer condition is
+		// until RevealTile finishes, so this runs once per cycle. The 0.05 s timer condition is
 		// already met once SpawnCor's 0.3 s of waits end.
 		if(temptime > 0.05f && End1 == false && End2 == true)
 		{
@@ -179,15 +179,15 @@ public class MapGenerator1 : MonoBehaviour
 							
 			if (ob != null)
 				ob.transform.parent = gameObject.transform;
-			StartCoroutine(WaitAndPrint());
+			StartCoroutine(RevealTile());
 			
 			if (ob1 != null)
 				ob1.transform.parent = gameObject.transform;
-			StartCoroutine(WaitAndPrint1());
+			StartCoroutine(RevealTile1());
 			
 			if (ob2 != null)
 				ob2.transform.parent = gameObject.transform;
-			StartCoroutine(WaitAndPrint2());
+			StartCoroutine(RevealTile2());
 		}
 		
     }
@@ -246,7 +246,7 @@ public class MapGenerator1 : MonoBehaviour
     /// children, and always at the final index. Example: 20 children reveals 1..18 and combines at
     /// 16 and 18.
     /// </summary>
-    private IEnumerator WaitAndPrint() 
+    private IEnumerator RevealTile() 
 		{
 			Destroyed = false;
 			yield return new WaitForSeconds(0.1f);
@@ -284,10 +284,10 @@ public class MapGenerator1 : MonoBehaviour
 		}
 		
     /// <summary>
-    /// Same reveal as WaitAndPrint, with a 0.2 s start delay and 0.02 s per child; it does not
+    /// Same reveal as RevealTile, with a 0.2 s start delay and 0.02 s per child; it does not
     /// touch Destroyed at its start.
     /// </summary>
-    private IEnumerator WaitAndPrint1() 
+    private IEnumerator RevealTile1() 
 		{
 			yield return new WaitForSeconds(0.2f);
 			if(ob1 != null)
@@ -324,7 +324,7 @@ public class MapGenerator1 : MonoBehaviour
     /// Third reveal, with a 0.3 s delay and 0.03 s per child; unlike the other two it does not
     /// restart the timer.
     /// </summary>
-    private IEnumerator WaitAndPrint2() 
+    private IEnumerator RevealTile2() 
 		{
 			yield return new WaitForSeconds(0.3f);
 			if(ob2 != null)

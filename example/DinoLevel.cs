@@ -242,7 +242,7 @@ namespace Host
         /// <summary>
         /// Around the spawn: a house ahead within bite reach, the star target to the left, props to
         /// the right, then eastward a mine, a rocket and danger zone "2"; the hold area south-west,
-        /// the camera trigger "1" south-east, and the effects of J24 further off.
+        /// the camera trigger "1" south-east, and the palm, turret, arrow, birds and smoke further off.
         /// </summary>
         private static void BuildTown(Vector3 spawn, DinoController dino)
         {

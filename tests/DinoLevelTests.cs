@@ -1,5 +1,5 @@
-// Dinosaur level jobs J12-J17 and J22-J24, played through the host's level builder, then the rules
-// they rest on: the joystick angle, damage and heal, attack costs and touch damage by size.
+// Dinosaur level jobs played through the host's level builder, then the rules they rest on: the
+// joystick angle, damage and heal, attack costs and touch damage by size.
 using System.Collections.Generic;
 using Host;
 using UnityEngine;
@@ -49,7 +49,7 @@ public class DinoLevelTests
     }
 
     [Fact]
-    public void J12_LevelStartTakesRatioAndUpgrades()
+    public void LevelStartTakesRatioAndUpgrades()
     {
         TestHost.Start("3");
         PlayerPrefs.SetInt("DinoSizeValue", 8);
@@ -86,7 +86,7 @@ public class DinoLevelTests
     }
 
     [Fact]
-    public void J13_StickTurnsAndRunsTheDinoAndADoubleTapDashes()
+    public void StickTurnsAndRunsTheDinoAndADoubleTapDashes()
     {
         Session s = TestHost.Start("3");
         DinoController d = Dino();
@@ -117,7 +117,7 @@ public class DinoLevelTests
     }
 
     [Fact]
-    public void J14_BitesBreakTheHouseAndTheTailKickBreaksAProp()
+    public void BitesBreakTheHouseAndTheTailKickBreaksAProp()
     {
         Session s = TestHost.Start("3");
         s.Wait(1.1f);
@@ -150,7 +150,7 @@ public class DinoLevelTests
     }
 
     [Fact]
-    public void J15_ABigDinoWalkingIntoABotHurtsIt()
+    public void ABigDinoWalkingIntoABotHurtsIt()
     {
         Session s = Level("1", 7);
         HP bot = Thing<HP>("Bot", Pos() + new Vector3(0f, 1f, -6f));
@@ -161,7 +161,7 @@ public class DinoLevelTests
     }
 
     [Fact]
-    public void J16_HazardsHurtAndTheHudShowsIt()
+    public void HazardsHurtAndTheHudShowsIt()
     {
         Session s = TestHost.Start("3");
         Application.internetReachability = NetworkReachability.NotReachable;
@@ -204,7 +204,7 @@ public class DinoLevelTests
     }
 
     [Fact]
-    public void J16_TheHoldAreaFillsAndCloses()
+    public void TheHoldAreaFillsAndCloses()
     {
         Session s = TestHost.Start("3");
         GameObject area = GameObject.Find("AreaHold");
@@ -224,7 +224,7 @@ public class DinoLevelTests
     }
 
     [Fact]
-    public void J17_ACameraTriggerGlidesToItsPointAndBack()
+    public void ACameraTriggerGlidesToItsPointAndBack()
     {
         Session s = TestHost.Start("3");
         DinoController d = Dino();
@@ -253,7 +253,7 @@ public class DinoLevelTests
     }
 
     [Fact]
-    public void J22_MapsBuildTheGroundAndExtendIt()
+    public void MapsBuildTheGroundAndExtendIt()
     {
         Session s = TestHost.Start("1");
         s.Wait(0.1f);
@@ -306,7 +306,7 @@ public class DinoLevelTests
     }
 
     [Fact]
-    public void J23_DeathAfterAStarFinishesThePassedLevel()
+    public void DeathAfterAStarFinishesThePassedLevel()
     {
         Session s = TestHost.Start("3");
         Application.internetReachability = NetworkReachability.NotReachable;
@@ -337,7 +337,7 @@ public class DinoLevelTests
     }
 
     [Fact]
-    public void J24_PropsAndEffects()
+    public void PropsAndEffects()
     {
         Session s = TestHost.Start("3");
         s.Wait(0.1f);

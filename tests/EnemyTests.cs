@@ -1,4 +1,4 @@
-// Enemies, tutorial bots, bosses and reinforcements in a dinosaur level (J18 to J21).
+// Enemies, tutorial bots, bosses and reinforcements in a dinosaur level.
 using System;
 using Host;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// J10, the leaderboard: the menu against the score service stand-in (stubs/HighscoreServer), which
+// The leaderboard: the menu against the score service stand-in (stubs/HighscoreServer), which
 // the tests build and start on a free port; the game reaches it through http_proxy.
 using System;
 using System.Diagnostics;

@@ -1,4 +1,4 @@
-// The menu jobs (J1 to J9, J11) played from their start through the host, and the rules they rest on.
+// The menu jobs played from their start through the host, and the rules they rest on.
 using System;
 using System.Globalization;
 using System.IO;
@@ -66,7 +66,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J1_IntroTintsTheDinoAndOpensTheMenuAfterFourAndAHalfSeconds()
+    public void IntroTintsTheDinoAndOpensTheMenuAfterFourAndAHalfSeconds()
     {
         Session session = TestHost.Start("Intro");
         session.Wait(4.4f);
@@ -81,7 +81,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J2_MenuButtonsGlideTheCameraAndShowBack()
+    public void MenuButtonsGlideTheCameraAndShowBack()
     {
         Session session = TestHost.Start("Menu");
         session.Wait(1.5f);
@@ -119,7 +119,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J3_LanguageButtonsRelabelTheMenuAndAreRemembered()
+    public void LanguageButtonsRelabelTheMenuAndAreRemembered()
     {
         CultureInfo culture = CultureInfo.CurrentUICulture;
         try
@@ -147,7 +147,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J4_OptionsSetSoundBatteryGraphicsAndResetTheSave()
+    public void OptionsSetSoundBatteryGraphicsAndResetTheSave()
     {
         Session session = TestHost.Start("Menu");
         session.Wait(0.1f);
@@ -182,7 +182,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J5_ShopSellsUpgradesSavesAtOnceAndLightsTheCount()
+    public void ShopSellsUpgradesSavesAtOnceAndLightsTheCount()
     {
         TestHost.Start("Menu");
         AllValues.TotalScore = 1000;
@@ -213,7 +213,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J6_ColoursOpenByLevelAndAreSavedAndApplied()
+    public void ColoursOpenByLevelAndAreSavedAndApplied()
     {
         Session session = MenuWithLevels(3);
         Assert.True(session.Click("CustomizeButton"));
@@ -249,7 +249,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J7_WatchingAnAdPaysTheLevelScaledRewardAndUpgradeShowsAnInterstitial()
+    public void WatchingAnAdPaysTheLevelScaledRewardAndUpgradeShowsAnInterstitial()
     {
         Session session = MenuWithLevels(5);
         session.Wait(0.1f);
@@ -268,7 +268,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J8_LevelListOpensAtTheLastLevelScrollsWithinBoundsAndOpensALevel()
+    public void LevelListOpensAtTheLastLevelScrollsWithinBoundsAndOpensALevel()
     {
         Session session = MenuWithLevels(3, 3, 1);
         Assert.True(session.Click("LevelsButton"));
@@ -303,7 +303,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J9_MenuDinoPulsesIdlesTurnsAndThePterodactylFlies()
+    public void MenuDinoPulsesIdlesTurnsAndThePterodactylFlies()
     {
         Session session = TestHost.Start("Menu");
         Transform pter = GameObject.Find("PterMenu").transform;
@@ -343,7 +343,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J9_SizeUpgradePulsesTheMenuDinoAgain()
+    public void SizeUpgradePulsesTheMenuDinoAgain()
     {
         TestHost.Start("Menu");
         PlayerPrefs.SetInt("Attack1Value", 400);
@@ -368,7 +368,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J11_LinksTeddyScreamFpsAndAdaptiveResolution()
+    public void LinksTeddyScreamFpsAndAdaptiveResolution()
     {
         try
         {

@@ -1,4 +1,4 @@
-// J25: the pterodactyl level "4", flown through the host as a player would.
+// The pterodactyl level "4", flown through the host as a player would.
 using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -54,7 +54,7 @@ public class CustomizeBtns : MonoBehaviour
         audioS = transform.GetComponent <AudioSource>();
         // The scroll background is scaled by the screen's aspect ratio. A 16:9 screen gives 1.778,
         // then 0.778²/1.528 + 0.9 ≈ 1.30.
-        float bgScale = ((float)Screen.width / (float)Screen.height);
+        float bgScale = ((float)Screen.width / Screen.height);
         bgScale = ((bgScale - 1) * (bgScale - 1)) / (bgScale - 0.25f) + 0.9f;
 
         Transform Scroolbg = transform.Find("SkilsList").transform.Find("ScrolBG").transform;
